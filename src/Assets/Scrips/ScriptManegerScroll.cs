@@ -1121,7 +1121,7 @@ public class ScriptManegerScroll : MonoBehaviour
 		//オープング初期化
 		GameMasterObj.GetComponent<GameMaster>().OpningSceneInit();
 
-		moveAdManegerObj.GetComponent<MovieAdsManager>().PlayAdMovie();
+		moveAdManegerObj.GetComponent<MovieAdManager>().PlayAdMovie();
 	}
 	
 	//バックログを起動する
