@@ -145,16 +145,17 @@ namespace UnityEngine
 			HashSet<GameObject> joined = new HashSet<GameObject>();
 			foreach (GameObject g in VisibleScene())
 			{
-				// 一文字ずつの子供は一行にまとめる（縦書きの行、固定ウインドウの文字）
+				// 一文字ずつの子供と実行時に並べた文字の箱は一行にまとめる（縦書きの行、固定ウインドウの文字）
 				List<GameObject> chars = new List<GameObject>();
 				foreach (Transform child in g.transform)
 				{
 					Text t = child.GetComponent<Text>();
-					if (child.gameObject.activeInHierarchy && t != null && t.text.Length == 1 && child.childCount == 0) chars.Add(child.gameObject);
+					bool box = t != null && (t.text.Length == 1 || child.name.EndsWith("(Clone)"));
+					if (child.gameObject.activeInHierarchy && box && child.childCount == 0) chars.Add(child.gameObject);
 				}
 				if (chars.Count > 0)
 				{
-					sb.AppendLine(g.name + ": " + string.Concat(chars.Select(c => c.GetComponent<Text>().text)));
+					sb.AppendLine(g.name + ": " + string.Concat(chars.Select(c => c.GetComponent<Text>().text)).Replace("\n", " / "));
 					joined.UnionWith(chars);
 				}
 				if (joined.Contains(g)) continue;

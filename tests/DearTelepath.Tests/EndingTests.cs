@@ -1,0 +1,59 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class EndingTests : GameTest
+{
+	public EndingTests() { Load("GameTitle"); }
+
+	static string FixWindowText()
+	{
+		return string.Concat(GameObject.Find("TextWindow").transform.Cast<Transform>()
+			.Where(t => t.GetComponent<FixWindowTextCharacterPrefab>() != null).Select(t => t.GetComponent<Text>().text));
+	}
+
+	[Fact]
+	public void EndingChoicePlaysTheEndingUnlocksAndReturnsToTheOpening()
+	{
+		Click("TouchCheckButton");
+		Click("OPSkipButton");
+		Wait(6f);
+		Click("TitleStartButton");
+		Wait(2.5f);
+		Click("ChoiceButton", 3);
+		Wait(3f);
+		Assert.Equal(new Color(0f, 0f, 0f, 1f), Find<Image>("TextWindow").color);
+		Assert.StartsWith("祭りの夜は", FixWindowText());
+		Assert.Equal(1, PlayerPrefs.GetInt("OptionPLayEnding"));
+		Assert.Equal(99, PlayerPrefs.GetInt("OptionUnlockFlagMisuzu"));
+		Assert.Equal(0, PlayerPrefs.GetInt("OptionUnlockFlagTeru"));
+		Wait(9f);
+		Assert.StartsWith("オプション・芙蓉みすず音声再生・開錠しました", FixWindowText());
+		Wait(9f);
+		Assert.StartsWith("夏の終わり", FixWindowText());
+	}
+
+	[Fact]
+	public void EndingFlagsUnlockEachRouteOnceAndTheReplayAtTheThirdEnding()
+	{
+		GameMaster master = Find<GameMaster>("GameMaster");
+		master.EndingPlayFlagSet(0);
+		Assert.Equal(1, master.unlockPrintQueSet());
+		master.EndingPlayFlagSet(1);
+		Assert.Equal(0, master.unlockPrintQueSet());
+		master.EndingPlayFlagSet(1);
+		Assert.Equal(0, master.unlockPrintQueSet());
+		Assert.Equal(2, PlayerPrefs.GetInt("OptionUnlockFlagEnding"));
+
+		master.EndingPlayFlagSet(9);
+		Assert.Equal(2 | 4, master.unlockPrintQueSet());
+		Assert.Equal(3, PlayerPrefs.GetInt("OptionUnlockFlagEnding"));
+		Assert.Equal(1 | 2 | 512, PlayerPrefs.GetInt("OptionPLayEnding"));
+
+		master.MainTitleOptionBoardInit();
+		Assert.False(master.optionUnlockMisuzu.activeSelf);
+		Assert.False(master.optionUnlockTeru.activeSelf);
+		Assert.False(master.optionUnlockEnding.activeSelf);
+	}
+}
