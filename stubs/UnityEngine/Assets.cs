@@ -136,7 +136,7 @@ namespace UnityEngine
 		static void Set(string key, string type, string value)
 		{
 			Values[key] = new[] { type, value };
-			File.WriteAllText(loadedFrom, JsonSerializer.Serialize(values));
+			File.WriteAllText(loadedFrom, JsonSerializer.Serialize(values, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
 		}
 
 		public static int GetInt(string key) { return GetInt(key, 0); }

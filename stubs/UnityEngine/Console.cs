@@ -78,7 +78,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		static void Slide(string rest)
+		public static void Slide(string rest)
 		{
 			string name, v;
 			SplitLast(rest, out name, out v);
@@ -145,13 +145,12 @@ namespace UnityEngine
 			HashSet<GameObject> joined = new HashSet<GameObject>();
 			foreach (GameObject g in VisibleScene())
 			{
-				// 一文字ずつの子供と実行時に並べた文字の箱は一行にまとめる（縦書きの行、固定ウインドウの文字）
+				// 実行時に並べた文字の箱は一行にまとめる（縦書きの行、固定ウインドウの文字）
 				List<GameObject> chars = new List<GameObject>();
 				foreach (Transform child in g.transform)
 				{
 					Text t = child.GetComponent<Text>();
-					bool box = t != null && (t.text.Length == 1 || child.name.EndsWith("(Clone)"));
-					if (child.gameObject.activeInHierarchy && box && child.childCount == 0) chars.Add(child.gameObject);
+					if (child.gameObject.activeInHierarchy && t != null && child.name.EndsWith("(Clone)") && child.childCount == 0) chars.Add(child.gameObject);
 				}
 				if (chars.Count > 0)
 				{

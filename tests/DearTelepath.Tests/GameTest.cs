@@ -30,6 +30,8 @@ public abstract class GameTest : IDisposable
 
 	protected static void Click(string name, int k = 1) { Assert.True(PlayerConsole.Click(name + " " + k), "no button " + name); }
 
+	protected static void Slide(string name, float value) { PlayerConsole.Slide(name + " " + value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+
 	protected static string Screen() { return PlayerConsole.Show(); }
 
 	protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
