@@ -258,6 +258,21 @@ public static class GameScenes
 		effect.tag = "ObjFlag";
 		effect.AddComponent<MeshRenderer>();
 		Player.RegisterPrefab("OPEffect", effect);
+
+		Live2DModel("MisuzuV2Live2DMain", "Live2D/Misuzu", "misuzu.model");
+		Live2DModel("TeruLive2DMain", "Live2D/Teru", "teru.model");
+	}
+
+	static void Live2DModel(string name, string path, string modelJson)
+	{
+		GameObject model = Player.Prefab(new GameObject(name));
+		model.tag = "Live2D";
+		MisuzuLive2DMain main = model.AddComponent<MisuzuLive2DMain>();
+		main.path = path;
+		main.modelJson = Resources.Load<TextAsset>(path + "/" + modelJson);
+		model.AddComponent<FadeInOut>();
+		model.AddComponent<AudioSource>();
+		Player.RegisterPrefab(name, model);
 	}
 
 	static void TitleButton(string name, string label)

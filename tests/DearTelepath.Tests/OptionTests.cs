@@ -77,7 +77,7 @@ public class OptionTests : GameTest
 	{
 		StartNewGame();
 		Click("ChoiceButton", 1);
-		Wait(2f);
+		Wait(5f);
 		Click("OptionButton");
 		Click("ShioriButton2");
 		Assert.True(OnScreen("ShioriBoard"));
@@ -98,9 +98,9 @@ public class OptionTests : GameTest
 	{
 		StartNewGame();
 		Click("ChoiceButton", 1);
-		Wait(2f);
+		Wait(5f);
 		Click("ChoiceButton", 2);
-		Wait(2f);
+		Wait(5f);
 		Click("OptionButton");
 		Click("ShioriButton3");
 		Click("ShioriYesButton");
@@ -120,7 +120,7 @@ public class OptionTests : GameTest
 		Click("TitleContinueButton");
 		Wait(1f);
 		Click("ContinueButton3");
-		Wait(4f);
+		Wait(8f);
 		Assert.Contains("misuzu : 1", Find<Text>("testText").text);
 		Assert.Equal("BGMlovesickness", Audio().audioSourceBGM.clip.name);
 		Assert.Equal(2, GameObject.FindGameObjectsWithTag("ChoiceButton").Length);
@@ -252,9 +252,9 @@ public class OptionTests : GameTest
 	{
 		StartNewGame();
 		Click("ChoiceButton", 1);
-		Wait(2f);
+		Wait(5f);
 		Click("ChoiceButton", 2);
-		Wait(2f);
+		Wait(5f);
 		Click("OptionButton");
 		Click("ShareButton");
 		string url = output.ToString().Split('\n').Last(l => l.StartsWith("open URL: ")).Substring(10).Trim();

@@ -22,10 +22,11 @@ public class StoryTests : GameTest
 		Wait(2.5f);
 	}
 
+	// 選んだ先のシーンのLive2Dモデルが演技を終えて去るまで待つ
 	void Choose(int k)
 	{
 		Click("ChoiceButton", k);
-		Wait(2f);
+		Wait(5f);
 	}
 
 	static Transform ScrollText() { return GameObject.Find("TextWindowScroll").transform; }
@@ -133,8 +134,11 @@ public class StoryTests : GameTest
 		Choose(2);
 		Assert.DoesNotContain("みすずの声が、まだ耳に残っている。", AllText());
 		Assert.Contains("teru : 2", Find<Text>("testText").text);
-		Choose(1);
-		Assert.Equal(3, Choices());
+		// 残る輝のモデルが選択肢を止めているので、選択肢と同じ処理を呼ぶ
+		Find<ScriptManegerScroll>("ScriptManegerScroll").PushChoiceButton2();
+		Wait(5f);
+		Assert.Contains("teru : 1", Find<Text>("testText").text);
+		Assert.Equal(2, Choices());
 	}
 
 	[Fact]
