@@ -8,6 +8,7 @@ public static class GameScenes
 	public static void Register()
 	{
 		Player.RegisterScene("GameTitle", BuildGameTitle);
+		Player.RegisterScene("AdsTest", BuildAdsTest);
 		RegisterResourcePrefabs();
 	}
 
@@ -243,6 +244,44 @@ public static class GameScenes
 		{
 			fix.OPEDimageSprite[i] = Resources.Load<Sprite>(opedSprites[i]);
 		}
+	}
+
+	//------------------------------------------------------------ AdsTest（動画広告でコインをもらうシーン）
+	public static void BuildAdsTest()
+	{
+		GameObject adObj = new GameObject("MovieAdManager");
+		adObj.AddComponent<MovieAdManager>();
+		MovieAdPlay play = new GameObject("MovieAdPlay").AddComponent<MovieAdPlay>();
+		play.AdsManegerObj = adObj;
+		play.audioSourceSE = play.gameObject.AddComponent<AudioSource>();
+		play.click = Resources.Load<AudioClip>("Sound/ad_click");
+		play.click2 = Resources.Load<AudioClip>("Sound/ad_click2");
+
+		Transform canvas = Canvas();
+		play.messageObj1 = Ui("MessageImage", canvas, 0.2f, 0.4f, 0.8f, 0.8f);
+		ImageOn(play.messageObj1, "Image/Ads/message_wait");
+		string[] messages = { "message_finished", "message_wait", "message_skipped", "message_coin_max", "message_failed" };
+		for (int i = 0; i < messages.Length; i++)
+		{
+			play.message[i] = Resources.Load<Sprite>("Image/Ads/" + messages[i]);
+		}
+		play.counterOutObj = Ui("CounterOut", canvas, 0.25f, 0.2f, 0.75f, 0.25f);
+		ImageOn(play.counterOutObj, "Image/Ads/counter_out");
+		play.counterInsideObj = Ui("CounterInside", play.counterOutObj.transform, 0f, 0f, 1f, 1f);
+		ImageOn(play.counterInsideObj, "Image/Ads/counter_in").fillAmount = 0f;
+		play.countText = TextUi("CountText", canvas, 0.45f, 0.26f, 0.55f, 0.36f, string.Empty, 40);
+		play.backButton = ButtonUi("BackButton", canvas, 0.05f, 0.05f, 0.2f, 0.15f, play.BackButtonPush);
+		play.backButtonImageObj = play.backButton.GetComponent<Image>();
+		string[] backs = { "back_ja", "back_en", "back_zh" };
+		for (int i = 0; i < backs.Length; i++)
+		{
+			play.backSprite[i] = Resources.Load<Sprite>("Image/Ads/" + backs[i]);
+		}
+
+		//もらったコイン（3Dの物体）
+		GameObject coin = Player.Prefab(new GameObject("Coin"));
+		coin.AddComponent<MeshRenderer>();
+		play.getCoinObj = coin;
 	}
 
 	//------------------------------------------------------------ Resourcesのプレハブ

@@ -161,7 +161,8 @@ namespace UnityEngine
 				foreach (Component c in g.GetComponents<Component>())
 				{
 					if (c is Text text && text.text.Length > 0) sb.AppendLine(string.Format("text {0}: {1} {2}", g.name, text.text.Replace("\n", " / "), Hex(text.color)));
-					else if (c is Image image && image.sprite != null) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "image {0}: {1} alpha {2:F2}", g.name, image.sprite.name, image.color.a));
+					else if (c is Image image && image.sprite != null)
+						sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "image {0}: {1} alpha {2:F2}{3}", g.name, image.sprite.name, image.color.a, image.fillAmount < 1f ? string.Format(CultureInfo.InvariantCulture, " fill {0:F2}", image.fillAmount) : string.Empty));
 					else if (c is Animator animator && animator.lastTrigger != null) sb.AppendLine("board " + g.name + ": " + animator.lastTrigger);
 					else if (c is Renderer renderer) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "renderer {0}: alpha {1:F2}", g.name, renderer.material.color.a));
 					else if (c is AudioSource audio && audio.clip != null)
