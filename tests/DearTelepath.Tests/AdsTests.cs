@@ -64,7 +64,7 @@ public class AdsTests : GameTest
 		Wait(1f);
 		Assert.Equal("GameTitle", Player.SceneName);
 		Wait(1.5f);
-		Assert.Equal("BGMSummerSky", Find<AudioManeger>("AudioManeger").audioSourceBGM.clip.name);
+		Assert.Equal("BGMSummerSky", Audio().audioSourceBGM.clip.name);
 		Assert.True(GameObject.Find("TouchCheckButton"));
 	}
 
@@ -77,11 +77,7 @@ public class AdsTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("SpecialCoin"));
 
 		Advertisement.AnswerForTest(ShowResult.Finished);
-		Click("TouchCheckButton");
-		Click("OPSkipButton");
-		Wait(6f);
-		Click("TitleStartButton");
-		Wait(2.5f);
+		StartNewGame();
 		Click("OptionButton");
 		Click("TitleBackButton");
 		Wait(1f);

@@ -7,20 +7,10 @@ public class EndingTests : GameTest
 {
 	public EndingTests() { Load("GameTitle"); }
 
-	static string FixWindowText()
-	{
-		return string.Concat(GameObject.Find("TextWindow").transform.Cast<Transform>()
-			.Where(t => t.GetComponent<FixWindowTextCharacterPrefab>() != null).Select(t => t.GetComponent<Text>().text));
-	}
-
 	[Fact]
 	public void EndingChoicePlaysTheEndingUnlocksAndReturnsToTheOpening()
 	{
-		Click("TouchCheckButton");
-		Click("OPSkipButton");
-		Wait(6f);
-		Click("TitleStartButton");
-		Wait(2.5f);
+		StartNewGame();
 		Click("ChoiceButton", 3);
 		Wait(3f);
 		Assert.Equal(new Color(0f, 0f, 0f, 1f), Find<Image>("TextWindow").color);

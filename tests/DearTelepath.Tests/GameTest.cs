@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,6 +37,30 @@ public abstract class GameTest : IDisposable
 	protected static string Screen() { return PlayerConsole.Show(); }
 
 	protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
+
+	protected static AudioManeger Audio() { return Find<AudioManeger>("AudioManeger"); }
+
+	// オープニングを飛ばしてタイトルへ
+	protected static void ToTitle()
+	{
+		Click("TouchCheckButton");
+		Click("OPSkipButton");
+		Wait(6f);
+	}
+
+	protected static void StartNewGame()
+	{
+		ToTitle();
+		Click("TitleStartButton");
+		Wait(2.5f);
+	}
+
+	// 固定ウインドウに並んだ文字
+	protected static string FixWindowText()
+	{
+		return string.Concat(GameObject.Find("TextWindow").transform.Cast<Transform>()
+			.Where(t => t.GetComponent<FixWindowTextCharacterPrefab>() != null).Select(t => t.GetComponent<Text>().text));
+	}
 
 	public void Dispose()
 	{

@@ -6,21 +6,7 @@ public class Live2DTests : GameTest
 {
 	public Live2DTests() { Load("GameTitle"); }
 
-	void ToTitle()
-	{
-		Click("TouchCheckButton");
-		Click("OPSkipButton");
-		Wait(6f);
-	}
-
-	void StartNewGame()
-	{
-		ToTitle();
-		Click("TitleStartButton");
-		Wait(2.5f);
-	}
-
-	static AudioSource Voice() { return Find<AudioManeger>("AudioManeger").audioSourceSE2; }
+	static AudioSource Voice() { return Audio().audioSourceSE2; }
 
 	static GameObject[] Models() { return GameObject.FindGameObjectsWithTag("Live2D"); }
 
@@ -92,9 +78,7 @@ public class Live2DTests : GameTest
 		Wait(9f);
 		Assert.Equal(1, PlayerPrefs.GetInt("OptionMisuzuPLayMotion"));
 		PlayerPrefs.SetInt("OptionUnlockFlagMisuzu", 99);
-		Click("TouchCheckButton");
-		Click("OPSkipButton");
-		Wait(6f);
+		ToTitle();
 		Click("TitleOptionButton");
 		Wait(1f);
 		Assert.False(GameObject.Find("MisuzuUnlockCover"));
@@ -108,7 +92,7 @@ public class Live2DTests : GameTest
 		Click("MisuzuMotionPlusButton");
 		Click("MisuzuMotionPlayButton");
 		Assert.Empty(Models());
-		Assert.Equal("menu_select5", Find<AudioManeger>("AudioManeger").audioSourceSE.clip.name);
+		Assert.Equal("menu_select5", Audio().audioSourceSE.clip.name);
 	}
 
 	[Fact]

@@ -7,12 +7,6 @@ public class OpeningTests : GameTest
 {
 	public OpeningTests() { Load("GameTitle"); }
 
-	static string FixWindowText()
-	{
-		return string.Concat(GameObject.Find("TextWindow").transform.Cast<Transform>()
-			.Where(t => t.GetComponent<FixWindowTextCharacterPrefab>() != null).Select(t => t.GetComponent<Text>().text));
-	}
-
 	static GameObject[] TitleButtons()
 	{
 		return GameObject.FindGameObjectsWithTag("ChoiceButton").Where(g => g.name.StartsWith("Title")).ToArray();
@@ -22,7 +16,7 @@ public class OpeningTests : GameTest
 	public void OpeningPlaysItsTextSpriteEffectAndMusic()
 	{
 		Wait(1.2f);
-		AudioSource bgm = Find<AudioManeger>("AudioManeger").audioSourceBGM;
+		AudioSource bgm = Audio().audioSourceBGM;
 		Assert.Equal("BGMSummerSky", bgm.clip.name);
 		Assert.True(bgm.isPlaying);
 		int early = FixWindowText().Length;

@@ -8,20 +8,6 @@ public class OptionTests : GameTest
 {
 	public OptionTests() { Load("GameTitle"); }
 
-	void ToTitle()
-	{
-		Click("TouchCheckButton");
-		Click("OPSkipButton");
-		Wait(6f);
-	}
-
-	void StartNewGame()
-	{
-		ToTitle();
-		Click("TitleStartButton");
-		Wait(2.5f);
-	}
-
 	static bool OnScreen(string board) { return Find<Animator>(board).onScreen; }
 
 	static Transform FirstLine()
@@ -29,8 +15,6 @@ public class OptionTests : GameTest
 		Transform line = GameObject.Find("TextWindowScroll").transform.Cast<Transform>().First(t => t.GetComponent<LineObjectPrefab>() != null);
 		return line.Cast<Transform>().First();
 	}
-
-	static AudioManeger Audio() { return Find<AudioManeger>("AudioManeger"); }
 
 	[Fact]
 	public void OptionsChangeTheLayoutAndSoundAndAreReadBackAtTheNextStart()

@@ -8,20 +8,6 @@ public class StoryTests : GameTest
 {
 	public StoryTests() { Load("GameTitle"); }
 
-	void ToTitle()
-	{
-		Click("TouchCheckButton");
-		Click("OPSkipButton");
-		Wait(6f);
-	}
-
-	void StartNewGame()
-	{
-		ToTitle();
-		Click("TitleStartButton");
-		Wait(2.5f);
-	}
-
 	// 選んだ先のシーンのLive2Dモデルが演技を終えて去るまで待つ
 	void Choose(int k)
 	{
@@ -46,8 +32,6 @@ public class StoryTests : GameTest
 	}
 
 	static string AllText() { return string.Concat(LineBoxes().Select(l => l.inText)); }
-
-	static AudioManeger Audio() { return Find<AudioManeger>("AudioManeger"); }
 
 	static string Background() { return Find<Image>("BackGroundImage").sprite.name; }
 
