@@ -55,6 +55,13 @@ public abstract class GameTest : IDisposable
 		Wait(2.5f);
 	}
 
+	// 選んだ先のシーンのLive2Dモデルが演技を終えて去るまで待つ
+	protected static void Choose(int k)
+	{
+		Click("ChoiceButton", k);
+		Wait(5f);
+	}
+
 	// 固定ウインドウに並んだ文字
 	protected static string FixWindowText()
 	{

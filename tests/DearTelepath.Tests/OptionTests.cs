@@ -60,8 +60,7 @@ public class OptionTests : GameTest
 	public void BookmarkStoresSceneBackgroundAndChoices()
 	{
 		StartNewGame();
-		Click("ChoiceButton", 1);
-		Wait(5f);
+		Choose(1);
 		Click("OptionButton");
 		Click("ShioriButton2");
 		Assert.True(OnScreen("ShioriBoard"));
@@ -81,10 +80,8 @@ public class OptionTests : GameTest
 	public void ContinueReplaysTheBookmarkAfterARestart()
 	{
 		StartNewGame();
-		Click("ChoiceButton", 1);
-		Wait(5f);
-		Click("ChoiceButton", 2);
-		Wait(5f);
+		Choose(1);
+		Choose(2);
 		Click("OptionButton");
 		Click("ShioriButton3");
 		Click("ShioriYesButton");
@@ -235,10 +232,8 @@ public class OptionTests : GameTest
 	public void ShareOpensTheUrlWithTheChoicesCode()
 	{
 		StartNewGame();
-		Click("ChoiceButton", 1);
-		Wait(5f);
-		Click("ChoiceButton", 2);
-		Wait(5f);
+		Choose(1);
+		Choose(2);
 		Click("OptionButton");
 		Click("ShareButton");
 		string url = output.ToString().Split('\n').Last(l => l.StartsWith("open URL: ")).Substring(10).Trim();

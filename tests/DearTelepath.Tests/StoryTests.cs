@@ -8,13 +8,6 @@ public class StoryTests : GameTest
 {
 	public StoryTests() { Load("GameTitle"); }
 
-	// 選んだ先のシーンのLive2Dモデルが演技を終えて去るまで待つ
-	void Choose(int k)
-	{
-		Click("ChoiceButton", k);
-		Wait(5f);
-	}
-
 	static Transform ScrollText() { return GameObject.Find("TextWindowScroll").transform; }
 
 	static Transform Child(string name) { return ScrollText().Cast<Transform>().FirstOrDefault(t => t.name == name); }
