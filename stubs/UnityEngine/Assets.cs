@@ -119,8 +119,10 @@ namespace UnityEngine
 				if (values == null || loadedFrom != path)
 				{
 					loadedFrom = path;
-					values = File.Exists(path)
-						? JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(path))
+					string json = File.Exists(path) ? File.ReadAllText(path) : string.Empty;
+					// 空のファイルは空のストア
+					values = json.Trim().Length > 0
+						? JsonSerializer.Deserialize<Dictionary<string, string[]>>(json)
 						: new Dictionary<string, string[]>();
 				}
 				return values;
