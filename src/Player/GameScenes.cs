@@ -53,11 +53,6 @@ public static class GameScenes
 		scrollText.AddComponent<TextWindowScroll>();
 		ImageOn(scrollText, null).color = new Color(1f, 1f, 1f, 0f);
 
-		GameObject fixWindow = Full("TextWindow", canvas);
-		ImageOn(fixWindow, null);
-		GameObject titleImage = Ui("MainTitleImage", fixWindow.transform, 0.55f, 0.1f, 0.95f, 0.9f);
-		ImageOn(titleImage, "Image/MainTitle");
-
 		Text testText = TextUi("testText", canvas, 0f, 0.85f, 0.3f, 1f, string.Empty, 18);
 
 		//操作ボタン
@@ -69,6 +64,12 @@ public static class GameScenes
 		GameObject backLogExit = ControlButton("BackLogExitButton", canvas, 0.4f, story.BackLogExit);
 		backLogExit.SetActive(false);
 		GameObject optionButton = ControlButton("OptionButton", canvas, 0.6f, story.OptionButtonPush);
+
+		//固定ウインドウ（オープニング、タイトル、エンディング）は物語の上に重なる
+		GameObject fixWindow = Full("TextWindow", canvas);
+		ImageOn(fixWindow, null);
+		GameObject titleImage = Ui("MainTitleImage", fixWindow.transform, 0.55f, 0.1f, 0.95f, 0.9f);
+		ImageOn(titleImage, "Image/MainTitle");
 
 		GameObject modelSkip = ButtonUi("ModelSkipButton", canvas, 0.85f, 0.9f, 1f, 1f, story.Live2DModelSkipButtonPush);
 		GameObject touch = ButtonUi("TouchCheckButton", canvas, 0f, 0f, 1f, 1f, fix.TouchCheckButton);
@@ -147,14 +148,14 @@ public static class GameScenes
 		GameObject gameExit = YesNoBoard("GameExitBoard", canvas, master.GameExitBoardYesPush, master.GameExitBoardExitPush);
 		GameObject quitBoard = YesNoBoard("QuitGameBoard", canvas, master.QuitGame, master.QuitGameBoardOut);
 
-		//シーンが持つプレハブ
+		//シーンが持つプレハブ（場面画像と選択肢は上端、ログのシーンボタンは右端、固定ウインドウの部品は左下が起点）
 		GameObject characterBox = PrefabUi("CharacterBox");
 		characterBox.AddComponent<Text>();
 		GameObject lineBox = PrefabUi("LineBox");
 		lineBox.AddComponent<LineObjectPrefab>();
-		GameObject cutImage = PrefabUi("CutImage");
+		GameObject cutImage = PrefabUi("CutImage", 0.5f, 1f);
 		cutImage.AddComponent<Image>();
-		GameObject choice = PrefabUi("ChoiceButton");
+		GameObject choice = PrefabUi("ChoiceButton", 0.5f, 1f);
 		choice.tag = "ChoiceButton";
 		choice.AddComponent<Image>().color = new Color(1f, 1f, 1f, 0.3f);
 		choice.AddComponent<Button>();
@@ -164,13 +165,13 @@ public static class GameScenes
 		bgmCue.AddComponent<BackGroundMusicPrefab>();
 		GameObject seCue = PrefabUi("SECue");
 		seCue.AddComponent<SoundEffectPrefab>();
-		GameObject fixCharacter = PrefabUi("FixWindowCharacter");
+		GameObject fixCharacter = PrefabUi("FixWindowCharacter", 0f, 0f);
 		fixCharacter.AddComponent<Text>();
 		fixCharacter.AddComponent<FixWindowTextCharacterPrefab>();
-		GameObject opedSprite = PrefabUi("OPEDSprite");
+		GameObject opedSprite = PrefabUi("OPEDSprite", 0f, 0f);
 		opedSprite.AddComponent<Image>();
 		opedSprite.AddComponent<OPEDspriteImagePrefab>();
-		GameObject logSceneButton = PrefabUi("LogSceneButton");
+		GameObject logSceneButton = PrefabUi("LogSceneButton", 1f, 0.5f);
 		logSceneButton.AddComponent<Image>();
 		logSceneButton.AddComponent<Button>();
 
@@ -316,7 +317,7 @@ public static class GameScenes
 
 	static void TitleButton(string name, string label)
 	{
-		GameObject button = PrefabUi(name);
+		GameObject button = PrefabUi(name, 0f, 0f);
 		button.tag = "ChoiceButton";
 		button.GetComponent<RectTransform>().sizeDelta = new Vector2(60f, 240f);
 		button.AddComponent<Image>();
@@ -361,8 +362,16 @@ public static class GameScenes
 	//シーンの外に置くプレハブ
 	static GameObject PrefabUi(string name)
 	{
+		return PrefabUi(name, 0.5f, 0.5f);
+	}
+
+	//スクリプトが渡す位置の起点（アンカー）を決めたプレハブ
+	static GameObject PrefabUi(string name, float anchorX, float anchorY)
+	{
 		GameObject g = Player.Prefab(new GameObject(name));
-		g.AddComponent<RectTransform>();
+		RectTransform rect = g.AddComponent<RectTransform>();
+		rect.anchorMin = new Vector2(anchorX, anchorY);
+		rect.anchorMax = rect.anchorMin;
 		return g;
 	}
 

@@ -129,13 +129,51 @@ namespace UnityEngine
 
 		static IEnumerable<Selectable> Pressable()
 		{
-			foreach (GameObject g in VisibleScene())
+			List<GameObject> shown = VisibleScene().ToList();
+			for (int i = 0; i < shown.Count; i++)
 			{
-				foreach (Selectable s in g.GetComponents<Selectable>())
+				foreach (Selectable s in shown[i].GetComponents<Selectable>())
 				{
-					if (s.enabled && (s is Button || s is Toggle)) yield return s;
+					if (s.enabled && (s is Button || s is Toggle) && Reached(shown, i)) yield return s;
 				}
 			}
+		}
+
+		// EventSystemと同じく、矩形の中心が画面の中にあり、後に描かれる画像（自分と子供を除く）に覆われていないときだけタップが届く
+		static bool Reached(List<GameObject> shown, int index)
+		{
+			RectTransform button = shown[index].transform as RectTransform;
+			if (button == null) return false;
+			Rect r = button.rect;
+			Vector3 centre = button.localToWorldMatrix.MultiplyPoint(new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0f));
+			Transform root = button;
+			while (root.parent != null) root = root.parent;
+			if (!(root is RectTransform canvas) || !Contains(canvas, centre)) return false;
+			for (int i = index + 1; i < shown.Count; i++)
+			{
+				Transform t = shown[i].transform;
+				if (IsInside(t, button)) continue;
+				Graphic graphic = shown[i].GetComponent<Image>();
+				if (graphic == null) graphic = shown[i].GetComponent<RawImage>();
+				if (graphic != null && graphic.enabled && t is RectTransform cover && Contains(cover, centre)) return false;
+			}
+			return true;
+		}
+
+		static bool Contains(RectTransform rect, Vector3 world)
+		{
+			Vector3 p = rect.InverseTransformPoint(world);
+			Rect r = rect.rect;
+			return p.x >= r.x && p.x <= r.x + r.width && p.y >= r.y && p.y <= r.y + r.height;
+		}
+
+		static bool IsInside(Transform t, Transform ancestor)
+		{
+			for (; t != null; t = t.parent)
+			{
+				if (t == ancestor) return true;
+			}
+			return false;
 		}
 
 		public static string Show()

@@ -51,6 +51,7 @@ public class AdsTests : GameTest
 	public void BackButtonCountsDownThenLoadsTheTitleScene()
 	{
 		Load("AdsTest");
+		Wait(0.5f);
 		Click("BackButton");
 		Assert.Equal("ad_click2", Find<AudioSource>("MovieAdPlay").clip.name);
 		Assert.False(GameObject.Find("BackButton"));

@@ -11,6 +11,8 @@ public class EndingTests : GameTest
 	public void EndingChoicePlaysTheEndingUnlocksAndReturnsToTheOpening()
 	{
 		StartNewGame();
+		Click("SceneEndButton");
+		Wait(2f);
 		Click("ChoiceButton", 3);
 		Wait(3f);
 		Assert.Equal(new Color(0f, 0f, 0f, 1f), Find<Image>("TextWindow").color);
@@ -22,6 +24,29 @@ public class EndingTests : GameTest
 		Assert.StartsWith("オプション・芙蓉みすず音声再生・開錠しました", FixWindowText());
 		Wait(9f);
 		Assert.StartsWith("夏の終わり", FixWindowText());
+	}
+
+	[Fact]
+	public void UnlockCoversTakeTheTapUntilTheEndingThatLiftsThem()
+	{
+		ToTitle();
+		Click("TitleOptionButton");
+		Wait(1f);
+		Assert.False(PlayerConsole.Click("MisuzuMotionPlayButton"));
+		Assert.False(PlayerConsole.Click("EndingPlayButton"));
+		Click("OptionExitButtonMainTitle");
+		Wait(1f);
+		Click("TitleStartButton");
+		Wait(4f);
+		Click("SceneEndButton");
+		Wait(2f);
+		Click("ChoiceButton", 3);
+		Wait(18f);
+		ToTitle();
+		Click("TitleOptionButton");
+		Wait(1f);
+		Assert.True(PlayerConsole.Click("MisuzuMotionPlayButton"));
+		Assert.False(PlayerConsole.Click("EndingPlayButton"));
 	}
 
 	[Fact]

@@ -40,9 +40,10 @@ public abstract class GameTest : IDisposable
 
 	protected static AudioManeger Audio() { return Find<AudioManeger>("AudioManeger"); }
 
-	// オープニングを飛ばしてタイトルへ
+	// オープニングのフェードが明けてから飛ばしてタイトルへ
 	protected static void ToTitle()
 	{
+		Wait(1f);
 		Click("TouchCheckButton");
 		Click("OPSkipButton");
 		Wait(6f);
@@ -52,14 +53,22 @@ public abstract class GameTest : IDisposable
 	{
 		ToTitle();
 		Click("TitleStartButton");
-		Wait(2.5f);
+		Wait(4f);
 	}
 
-	// 選んだ先のシーンのLive2Dモデルが演技を終えて去るまで待つ
+	// シーンの終わりまで送って選び、選んだ先のシーンのLive2Dモデルが演技を終えて去るまで待つ
 	protected static void Choose(int k)
 	{
+		Click("SceneEndButton");
+		Wait(2f);
 		Click("ChoiceButton", k);
 		Wait(5f);
+	}
+
+	protected static GameObject[] Choices()
+	{
+		return GameObject.Find("TextWindowScroll").transform.Cast<Transform>()
+			.Where(t => t.name == "ChoiceButton(Clone)").Select(t => t.gameObject).ToArray();
 	}
 
 	// 固定ウインドウに並んだ文字

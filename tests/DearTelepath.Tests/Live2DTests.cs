@@ -14,7 +14,7 @@ public class Live2DTests : GameTest
 	{
 		Assert.Equal(given, Find<Button>("OptionButton").enabled);
 		Assert.Equal(given, Find<ScrollRect>("ScrollWindow").enabled);
-		foreach (GameObject choice in GameObject.FindGameObjectsWithTag("ChoiceButton"))
+		foreach (GameObject choice in Choices())
 		{
 			Assert.Equal(given, choice.GetComponent<Button>().enabled);
 		}
@@ -25,6 +25,8 @@ public class Live2DTests : GameTest
 	public void ModelComesPlaysItsMotionWithVoiceFadesAndGoes()
 	{
 		StartNewGame();
+		Click("SceneEndButton");
+		Wait(2f);
 		Click("ChoiceButton", 1);
 		Wait(1f);
 		Assert.Equal("MisuzuV2Live2DMain(Clone)", Assert.Single(Models()).name);
@@ -45,8 +47,8 @@ public class Live2DTests : GameTest
 	public void MotionPlayMakesTheShownModelPlayAnotherMotion()
 	{
 		StartNewGame();
-		Click("ChoiceButton", 2);
-		Wait(6f);
+		Choose(2);
+		Wait(1f);
 		Assert.Single(Models());
 		Assert.False(Voice().isPlaying);
 		// 残る輝のモデルが選択肢を止めているので、選択肢と同じ処理を呼ぶ
@@ -63,6 +65,8 @@ public class Live2DTests : GameTest
 	public void SkipButtonRemovesModelsStopsTheVoiceAndGivesInputBack()
 	{
 		StartNewGame();
+		Click("SceneEndButton");
+		Wait(2f);
 		Click("ChoiceButton", 2);
 		Wait(3f);
 		Assert.True(Voice().isPlaying);

@@ -104,7 +104,7 @@ public class OptionTests : GameTest
 		Wait(8f);
 		Assert.Contains("misuzu : 1", Find<Text>("testText").text);
 		Assert.Equal("BGMlovesickness", Audio().audioSourceBGM.clip.name);
-		Assert.Equal(2, GameObject.FindGameObjectsWithTag("ChoiceButton").Length);
+		Assert.Equal(2, Choices().Length);
 		Click("BackLogStartButton");
 		Wait(1f);
 		Assert.True(GameObject.Find("BackLogExitButton"));
@@ -126,11 +126,7 @@ public class OptionTests : GameTest
 		Assert.True(GameObject.Find("TextWindow"));
 		Assert.Equal("BGMSummerSky", Audio().audioSourceBGM.clip.name);
 		Assert.Equal(0, PlayerPrefs.GetInt("SpecialCoin"));
-		Wait(1f);
-		Click("OptionButton");
-		Click("TitleBackButton");
-		Wait(2f);
-		Assert.True(GameObject.Find("TouchCheckButton"));
+		Assert.False(PlayerConsole.Click("OptionButton"));
 	}
 
 	[Fact]
@@ -138,12 +134,12 @@ public class OptionTests : GameTest
 	{
 		PlayerPrefs.SetInt("OptionPLayEnding", 1 << 9);
 		PlayerPrefs.SetInt("OptionUnlockFlagEnding", 3);
+		PlayerPrefs.SetInt("OptionUnlockFlagMisuzu", 99);
+		PlayerPrefs.SetInt("OptionUnlockFlagTeru", 99);
 		ToTitle();
 		Click("TitleOptionButton");
 		Wait(1f);
 		Assert.True(OnScreen("OptionBoardMainTitle"));
-		Assert.True(GameObject.Find("MisuzuUnlockCover"));
-		Assert.False(GameObject.Find("EndingUnlockCover"));
 		Text ending = Find<Text>("EndingNumberText");
 		Assert.Equal(new Color(1f, 0f, 0f, 1f), ending.color);
 		Click("EndingPlayButton");
@@ -210,7 +206,7 @@ public class OptionTests : GameTest
 		Click("QuitGameNoButton");
 		Assert.False(OnScreen("QuitGameBoard"));
 		Click("TitleStartButton");
-		Wait(2.5f);
+		Wait(4f);
 		PlayerConsole.Run(new System.IO.StringReader("key Escape"));
 		Assert.True(OnScreen("QuitGameBoard"));
 		Click("QuitGameYesButton");

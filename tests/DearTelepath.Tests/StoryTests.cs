@@ -28,8 +28,6 @@ public class StoryTests : GameTest
 
 	static string Background() { return Find<Image>("BackGroundImage").sprite.name; }
 
-	static int Choices() { return GameObject.FindGameObjectsWithTag("ChoiceButton").Length; }
-
 	[Fact]
 	public void NewGameLaysOutTheFirstSceneWithItsBackgroundAndMusic()
 	{
@@ -49,7 +47,7 @@ public class StoryTests : GameTest
 	{
 		ToTitle();
 		Click("TitleTutorialButton");
-		Wait(2.5f);
+		Wait(4f);
 		Assert.StartsWith("ようこそ。", AllText());
 		Assert.Equal("back_room", Background());
 		Choose(2);
@@ -64,6 +62,7 @@ public class StoryTests : GameTest
 	{
 		StartNewGame();
 		string first = ShownLines()[0];
+		Assert.DoesNotContain("ChoiceButton", Screen());
 		Click("OneScreenForwardButton");
 		Wait(0.1f);
 		Assert.DoesNotContain(first, ShownLines());
@@ -71,6 +70,7 @@ public class StoryTests : GameTest
 		Click("SceneEndButton");
 		Wait(2f);
 		Assert.Contains("このまま家に帰る", ShownLines());
+		Assert.Contains("ChoiceButton(Clone)", Screen());
 		Assert.Equal("back_street", Background());
 		Assert.Equal("BGMfireworks_festival2", Audio().audioSourceBGM.clip.name);
 		Assert.Equal("se_bell", Audio().audioSourceSE.clip.name);
@@ -88,14 +88,14 @@ public class StoryTests : GameTest
 	public void ChoiceSetsVariablesHidesFalseChoicesAndIsLogged()
 	{
 		StartNewGame();
-		Assert.Equal(3, Choices());
+		Assert.Equal(3, Choices().Length);
 		Choose(1);
 		Assert.StartsWith("みすずは、僕が声をかけるのを待っていたみたいに笑った。", AllText());
 		Assert.Contains("misuzu : 2", Find<Text>("testText").text);
-		Assert.Equal(4, Choices());
+		Assert.Equal(4, Choices().Length);
 		Choose(2);
 		Assert.Contains("misuzu : 1", Find<Text>("testText").text);
-		Assert.Equal(2, Choices());
+		Assert.Equal(2, Choices().Length);
 
 		Click("BackLogStartButton");
 		Wait(1f);
@@ -115,7 +115,7 @@ public class StoryTests : GameTest
 		Find<ScriptManegerScroll>("ScriptManegerScroll").PushChoiceButton2();
 		Wait(5f);
 		Assert.Contains("teru : 1", Find<Text>("testText").text);
-		Assert.Equal(2, Choices());
+		Assert.Equal(2, Choices().Length);
 	}
 
 	[Fact]
@@ -128,6 +128,8 @@ public class StoryTests : GameTest
 		Click("BackLogStartButton");
 		Wait(1f);
 		Assert.StartsWith("\n\n", AllText());
+		// 前のシーンへのボタンはログの冒頭（右端）にある
+		Click("SceneTopButton");
 		Click("LogSceneButton");
 		Wait(1f);
 		Assert.StartsWith("僕には、人の心の声が聞こえる。", AllText());
