@@ -156,7 +156,6 @@ public static class GameScenes
 		GameObject cutImage = PrefabUi("CutImage", 0.5f, 1f);
 		cutImage.AddComponent<Image>();
 		GameObject choice = PrefabUi("ChoiceButton", 0.5f, 1f);
-		choice.tag = "ChoiceButton";
 		choice.AddComponent<Image>().color = new Color(1f, 1f, 1f, 0.3f);
 		choice.AddComponent<Button>();
 		GameObject backImageCue = PrefabUi("BackImageCue");

@@ -14,10 +14,6 @@ public class Live2DTests : GameTest
 	{
 		Assert.Equal(given, Find<Button>("OptionButton").enabled);
 		Assert.Equal(given, Find<ScrollRect>("ScrollWindow").enabled);
-		foreach (GameObject choice in Choices())
-		{
-			Assert.Equal(given, choice.GetComponent<Button>().enabled);
-		}
 		Assert.Equal(!given, GameObject.Find("ModelSkipButton") != null);
 	}
 
@@ -44,15 +40,15 @@ public class Live2DTests : GameTest
 	}
 
 	[Fact]
-	public void MotionPlayMakesTheShownModelPlayAnotherMotion()
+	public void ModelThatStaysPlaysTheNextScenesMotionThenGoes()
 	{
 		StartNewGame();
 		Choose(2);
 		Wait(1f);
 		Assert.Single(Models());
 		Assert.False(Voice().isPlaying);
-		// 残る輝のモデルが選択肢を止めているので、選択肢と同じ処理を呼ぶ
-		Find<ScriptManegerScroll>("ScriptManegerScroll").PushChoiceButton1();
+		AssertInputGiven(false);
+		Click("ChoiceButton", 1);
 		Wait(2.5f);
 		Assert.Equal("teru008_02", Voice().clip.name);
 		Assert.True(Voice().isPlaying);

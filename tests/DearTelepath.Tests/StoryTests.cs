@@ -111,8 +111,8 @@ public class StoryTests : GameTest
 		Choose(2);
 		Assert.DoesNotContain("みすずの声が、まだ耳に残っている。", AllText());
 		Assert.Contains("teru : 2", Find<Text>("testText").text);
-		// 残る輝のモデルが選択肢を止めているので、選択肢と同じ処理を呼ぶ
-		Find<ScriptManegerScroll>("ScriptManegerScroll").PushChoiceButton2();
+		// 輝のモデルが残る間は送れないので、最初の画面の選択肢を選ぶ
+		Click("ChoiceButton", 2);
 		Wait(5f);
 		Assert.Contains("teru : 1", Find<Text>("testText").text);
 		Assert.Equal(2, Choices().Length);
