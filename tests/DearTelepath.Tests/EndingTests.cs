@@ -38,10 +38,8 @@ public class EndingTests : GameTest
 		Wait(1f);
 		Click("TitleStartButton");
 		Wait(4f);
-		Click("SceneEndButton");
-		Wait(2f);
-		Click("ChoiceButton", 3);
-		Wait(18f);
+		Choose(3);
+		Wait(13f);
 		ToTitle();
 		Click("TitleOptionButton");
 		Wait(1f);
