@@ -21,6 +21,8 @@ public class LayoutTests : GameTest
 			"あいうえおかきくけこさしすせっそ",
 			new string('夏', 30),
 			"{rubi:るび:本}を{tatechuyoko:12}冊、ABCと{fontcolor:1:0:0:1}赤{fontcolor:0:0:0:1}字",
+			"あいうえおかきくけこさし{rubi:るび:本}…。",
+			"ちょっとちょっとちょっとちょっと",
 		}, 0);
 		Player.Frame();
 		lines = GameObject.Find("TextWindowScroll").transform.Cast<Transform>()
@@ -40,6 +42,10 @@ public class LayoutTests : GameTest
 			"あいうえおかきくけこさしす", "「せそた",
 			"あいうえおかきくけこさしす", "せっそ",
 			new string('夏', 14), new string('夏', 14), "夏夏" }, lines.Take(9).Select(l => l.inText));
+		// 行頭禁則で戻ってもコマンドは割らない。小書き文字は印字と同じ0.8文字で数える
+		Assert.Equal(new[] {
+			"あいうえおかきくけこさし", "{rubi:るび:本}…。",
+			"ちょっとちょっとちょっとちょっ", "と" }, lines.Skip(10).Take(4).Select(l => l.inText));
 		foreach (LineObjectPrefab line in lines)
 		{
 			Assert.DoesNotContain(line.inText[0], Closing);

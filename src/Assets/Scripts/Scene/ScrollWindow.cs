@@ -258,7 +258,7 @@ public class ScrollWindow : MonoBehaviour
 				{
 					if (shouKanaChar.IndexOf (charArray [charPos].ToString ()) != -1) 
 					{
-						dispLengthTotal += fontSize * 0.2f * fontSpace;
+						dispLengthTotal += fontSize * 0.8f * fontSpace;
 					} 
 					else 
 					{
@@ -286,6 +286,12 @@ public class ScrollWindow : MonoBehaviour
 				    || topNGCheckChar.IndexOf (inText.Substring (charPos, 1)) != -1)
 				{
 					charPos--;
+					//コマンドの途中に戻ったら開きかっこの前まで戻す
+					string lineHead = inText.Substring (0, charPos);
+					if (lineHead.LastIndexOf ('{') > lineHead.LastIndexOf ('}'))
+					{
+						charPos = lineHead.LastIndexOf ('{');
+					}
 				} 
 				else 
 				{
