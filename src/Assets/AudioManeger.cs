@@ -52,6 +52,7 @@ public class AudioManeger : MonoBehaviour {
 	}
 	public int nowDrawBack;
 	bool backMusicFadeFlag;
+	bool soundOffFlag;
 	public int nowPlaySE;
 	public GameMaster gameMasterObj;
 	ResourceRequest resReq;
@@ -166,12 +167,14 @@ public class AudioManeger : MonoBehaviour {
 			audioSourceBGM.volume *= 0;
 			audioSourceSE.volume *= 0;
 			audioSourceSE2.volume *= 0;
+			soundOffFlag = true;
 		}
-		// ONゲームマスタから音を出すか出さないか聞いて鳴る
-		else {
-			audioSourceBGM.volume *= 1;
-			audioSourceSE.volume   *= 1;
-			audioSourceSE2.volume  *= 1;
+		// ONゲームマスタから音を出すか出さないか聞いて鳴る（OFFから戻ったときにマスター音量へ戻す）
+		else if (soundOffFlag) {
+			soundOffFlag = false;
+			audioSourceBGM.volume = BGM_MasterVolume;
+			audioSourceSE.volume   = SE_MasterVolume;
+			audioSourceSE2.volume  = SE_MasterVolume;
 		}
 	}
 	public void BGM_MasterVolumeSET(float volume){
@@ -208,6 +211,8 @@ public class AudioManeger : MonoBehaviour {
 	public void BackGroundMusicSceneInit(string backGroundMusicName){
 		nowDrawBack = 0;
 		sceneBackGroundMusic.Clear();
+		//前のシーンの入れ替え待ちは新しいシーンの曲を指さないので捨てる
+		backGroundMusicArray.Clear();
 		BackGroundMusicCash(backGroundMusicName);
 	}
 	//メッセージ変わるたびに呼ばれるバックグラウンドの曲をセット
@@ -236,11 +241,14 @@ public class AudioManeger : MonoBehaviour {
 	//バックグラウンドMUSICの入れ替え
 	IEnumerator BgmChangePlay(float interval){
 		yield return StartCoroutine(BGMfadeOutRTN(interval));
-		audioSourceBGM.clip = sceneBackGroundMusic[backGroundMusicArray[0].num].backGroundMusic;
-		audioSourceBGM.volume = BGM_MasterVolume;
-		audioSourceBGM.Play();
+		//フェード中にシーンが変わって入れ替えが捨てられていたら鳴らさない
+		if (backGroundMusicArray.Count != 0){
+			audioSourceBGM.clip = sceneBackGroundMusic[backGroundMusicArray[0].num].backGroundMusic;
+			audioSourceBGM.volume = BGM_MasterVolume;
+			audioSourceBGM.Play();
+			backGroundMusicArray.RemoveAt(0);
+		}
 		backMusicFadeFlag = false;
-		backGroundMusicArray.RemoveAt(0);
 	}
 	//ここから引数を選択して再生できるようにする
 	public void AudioDataLoad(string name, int audioNo){

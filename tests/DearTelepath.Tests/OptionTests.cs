@@ -214,7 +214,7 @@ public class OptionTests : GameTest
 	}
 
 	[Fact]
-	public void SoundSwitchSilencesEverySource()
+	public void SoundSwitchSilencesEverySourceAndGivesTheVolumesBack()
 	{
 		StartNewGame();
 		Click("SoundButton");
@@ -222,6 +222,11 @@ public class OptionTests : GameTest
 		Assert.Equal(0f, Audio().audioSourceBGM.volume);
 		Assert.Equal(0f, Audio().audioSourceSE.volume);
 		Assert.Equal(0f, Audio().audioSourceSE2.volume);
+		Click("SoundButton");
+		Wait(1f);
+		Assert.Equal(0.5f, Audio().audioSourceBGM.volume);
+		Assert.Equal(0.5f, Audio().audioSourceSE.volume);
+		Assert.Equal(0.5f, Audio().audioSourceSE2.volume);
 	}
 
 	[Fact]

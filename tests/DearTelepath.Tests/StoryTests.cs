@@ -108,7 +108,13 @@ public class StoryTests : GameTest
 	public void ConditionsFollowTheRoute()
 	{
 		StartNewGame();
-		Choose(2);
+		// 曲の入れ替えの途中で選んでも、選んだ先のシーンの曲になる
+		Click("SceneEndButton");
+		Wait(0.3f);
+		Click("ChoiceButton", 2);
+		Wait(5f);
+		Assert.Equal("BGMkumowasurenonatsu", Audio().audioSourceBGM.clip.name);
+		Assert.Equal(0.5f, Audio().audioSourceBGM.volume);
 		Assert.DoesNotContain("みすずの声が、まだ耳に残っている。", AllText());
 		Assert.Contains("teru : 2", Find<Text>("testText").text);
 		// 輝のモデルが残る間は送れないので、最初の画面の選択肢を選ぶ
