@@ -70,6 +70,10 @@ public class Live2DTests : GameTest
 		Assert.Empty(Models());
 		Assert.False(Voice().isPlaying);
 		AssertInputGiven(true);
+		// 輝に次の演技をさせるシーンへ進んでも、輝は戻らない
+		Choose(1);
+		Assert.Empty(Models());
+		AssertInputGiven(true);
 	}
 
 	[Fact]

@@ -108,6 +108,18 @@ public class OptionTests : GameTest
 		Click("BackLogStartButton");
 		Wait(1f);
 		Assert.True(GameObject.Find("BackLogExitButton"));
+
+		// 残っていた輝に次の演技をさせるシーンの栞は、輝なしで始まる
+		PlayerPrefs.SetString("Shiori001", "夜明けの川辺,Image/Back/back_river,1,0,");
+		Load("GameTitle");
+		ToTitle();
+		Click("TitleContinueButton");
+		Wait(1f);
+		Click("ContinueButton2");
+		Wait(8f);
+		Assert.Contains("teru : 4", Find<Text>("testText").text);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Live2D"));
+		Assert.Equal(3, Choices().Length);
 	}
 
 	[Fact]

@@ -151,5 +151,11 @@ public class StoryTests : GameTest
 		Assert.StartsWith("みすずは、", AllText());
 		Assert.Equal(place, ScrollText().GetComponent<RectTransform>().anchoredPosition.x);
 		Assert.True(GameObject.Find("BackLogStartButton"));
+
+		// 重なったフェードもそれぞれ自分の幕を消す
+		Find<ScriptManegerScroll>("ScriptManegerScroll").FadeIn(0.2f);
+		Find<ScriptManegerScroll>("ScriptManegerScroll").FadeIn(1f);
+		Wait(1.5f);
+		Assert.False(GameObject.Find("FadeObject"));
 	}
 }

@@ -465,7 +465,11 @@ public class ScriptManegerScroll : MonoBehaviour
 				//ひとまずモデルはモデル表示のやつに命令出させよう。管理がごっちゃになる。
 				case "LIVE2DMOTIONPLAY":
 					GameObject live2Dobj = GameObject.Find(scriptCommand[1]+"(Clone)");
-					live2Dobj.GetComponent<MisuzuLive2DMain>().Live2DMotionPlay(Live2DInitCommand);
+					//モデルが残っていなければ（スキップ後や栞からの再開）演技はさせない
+					if(live2Dobj != null)
+					{
+						live2Dobj.GetComponent<MisuzuLive2DMain>().Live2DMotionPlay(Live2DInitCommand);
+					}
 				break;
 			}
 		}
@@ -1431,7 +1435,11 @@ public class ScriptManegerScroll : MonoBehaviour
 				//ひとまずモデルはモデル表示のやつに命令出させよう。管理がごっちゃになる。
 				case "LIVE2DMOTIONPLAY":
 					GameObject live2Dobj = GameObject.Find(scriptCommand[1]+"(Clone)");
-					live2Dobj.GetComponent<MisuzuLive2DMain>().Live2DMotionPlay(Live2DInitCommand);
+					//モデルが残っていなければ（スキップ後や栞からの再開）演技はさせない
+					if(live2Dobj != null)
+					{
+						live2Dobj.GetComponent<MisuzuLive2DMain>().Live2DMotionPlay(Live2DInitCommand);
+					}
 					break;
 			}
 		}
@@ -2011,15 +2019,15 @@ public class ScriptManegerScroll : MonoBehaviour
 					{
 						int myStackOP = OperatorChk(OpsStack.Peek());
 						
-						if (opPriority >= myStackOP)	//if 優先順位高い
+						if (opPriority > myStackOP)	//if 優先順位高い
 						{
 							OpsStack.Push(randOpr[i]);	//演算子はスタックにpush
 						}
 						else
-						{//if 優先順位低い
+						{//if 優先順位が同じか低い
 							
-							// 演算スタックが空になるまで繰り返し
-							while (0 < OpsStack.Count)	
+							// 演算スタックの先頭が現演算子より優先順位が低くなるか、空になるまで繰り返し
+							while (0 < OpsStack.Count && OperatorChk(OpsStack.Peek()) >= opPriority)	
 							{
 								if (0 < RPN.Length)
 									RPN.Append(" ");
@@ -2390,7 +2398,7 @@ public class ScriptManegerScroll : MonoBehaviour
 		   time += Time.deltaTime;
 		   yield return 0;
 	   }
-	   Destroy(black);
+	   Destroy(raw.gameObject);
    }
    
     // シーンアウト用コルーチン
@@ -2407,7 +2415,7 @@ public class ScriptManegerScroll : MonoBehaviour
             time += Time.deltaTime;
             yield return 0;
         }
-        Destroy(black);
+        Destroy(raw.gameObject);
     }
 
     // RawImageを設定するメソッド
