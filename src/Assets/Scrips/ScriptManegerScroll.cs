@@ -413,13 +413,10 @@ public class ScriptManegerScroll : MonoBehaviour
 		textWindowScroll.GetComponent<TextWindowScroll>().TextWindowScrollInit();
 
 		//テキストウインドウに黒枠をかけておく
-		Color colw = textWindowObj.GetComponent<Image>().color;
-		colw = new Color(0,0,0,0.5f);
-		textWindowObj.GetComponent<Image>().color = colw;
+		textWindowObj.GetComponent<Image>().color = new Color(0,0,0,0.5f);
 
 		//シーン名を最初のシーンにする
 		newScene = "scene000";
-		int cnt = nowSaveChoiceData.Count;
 			
 		fixWindowScriptManegerScript.FixWindowContinueDummySet();
 		fixWindowScriptManegerScript.FixWindowScriptStart();
@@ -1630,8 +1627,6 @@ public class ScriptManegerScroll : MonoBehaviour
 							VariableData tempDataA = new VariableData(scriptCommand[1],(int)calcVar);
 							variableArray.Add(tempDataA);
 						}
-
-						string show2 = string.Format("変数:{0} = {1}",scriptCommand[1],scriptCommand[2]);
 					break;
 				}
 			}
@@ -1868,13 +1863,11 @@ public class ScriptManegerScroll : MonoBehaviour
 					string showtest ="ERR!!! 変数「" + scriptCommand[1] + "」は定義されていません。 ";
 					Debug.Log(showtest);
 				}
-				string show = string.Format("変数:{0} = {1}",scriptCommand[1],scriptCommand[2]);
 			break;
 			//条件選択肢の処理
 			case "MENU":
 				//メニューシーンにて情報を送る。
 				MenuInfoSet(scriptCommand);
-				string show2 =string.Format("Menu:{0} 条件:{1} シーン:{2}",scriptCommand[1],scriptCommand[2],scriptCommand[3]);
 			break;
 			//背景画像の初期化
 			case "BACKIMAGEINIT":
@@ -1997,7 +1990,6 @@ public class ScriptManegerScroll : MonoBehaviour
 			
 			if(floatValue == true)
 			{
-				string showNum = string.Format("{0}は数字です",randOpr[i]);
 				if (0 < RPN.Length)
 					RPN.Append(" ");
 				RPN.Append(randOpr[i]);
@@ -2005,7 +1997,6 @@ public class ScriptManegerScroll : MonoBehaviour
 			//演算子
 			else
 			{
-				string show = string.Format("{0}は演算子です",randOpr[i]);
 				opPriority = OperatorChk(randOpr[i]);
 				
 				if (opPriority != -1)
@@ -2127,7 +2118,6 @@ public class ScriptManegerScroll : MonoBehaviour
 					float val1 = Calculate.Pop();
 					// 計算結果をpush
 					Calculate.Push(val1 + val2 );
-					string show = string.Format("{0} + {1} = {2}",val1,val2,(val1+val2).ToString());
 					break;
 					
 				//if 演算子 "-" ->　引き算処理	
@@ -2135,21 +2125,18 @@ public class ScriptManegerScroll : MonoBehaviour
 					val2 = Calculate.Pop();
 					val1 = Calculate.Pop();
 					Calculate.Push(val1 - val2);
-					show = string.Format("{0} - {1} = {2}",val1,val2,(val1-val2).ToString());
 					break;
 
 				case "/":
 					val2 = Calculate.Pop();
 					val1 = Calculate.Pop();
 					Calculate.Push(val1 / val2);
-					show = string.Format("{0} / {1} = {2}",val1,val2,(val1/val2).ToString());
 					break;
 
 				case "*":
 					val2 = Calculate.Pop();
 					val1 = Calculate.Pop();
 					Calculate.Push(val1 * val2);
-					show = string.Format("{0} * {1} = {2}",val1,val2,(val1*val2).ToString());
 					break;
 
 				//if 非演算子 -> 数値にparse
@@ -2208,7 +2195,6 @@ public class ScriptManegerScroll : MonoBehaviour
 					float val1 = Calculate.Pop();
 					// 計算結果をpush
 					Calculate.Push(val1 + val2 );
-					string show = string.Format("{0} + {1} = {2}",val1,val2,(val1+val2).ToString());
 					break;
 					
 				//if 演算子 "-" ->　引き算処理	
@@ -2216,7 +2202,6 @@ public class ScriptManegerScroll : MonoBehaviour
 					val2 = Calculate.Pop();
 					val1 = Calculate.Pop();
 					Calculate.Push(val1 - val2);
-					show = string.Format("{0} - {1} = {2}",val1,val2,(val1-val2).ToString());
 					break;
 
 				case "/":
@@ -2229,7 +2214,6 @@ public class ScriptManegerScroll : MonoBehaviour
 					val2 = Calculate.Pop();
 					val1 = Calculate.Pop();
 					Calculate.Push(val1 * val2);
-					show = string.Format("{0} * {1} = {2}",val1,val2,(val1*val2).ToString());
 					break;
 
 
@@ -2246,8 +2230,6 @@ public class ScriptManegerScroll : MonoBehaviour
 						condition = false;
 					}
 					Calculate.Push(val1 * val2);
-
-					show = string.Format("{0} == {1} ? {2}",val1,val2,condition);
 				break;
 				case "!=":
 					val2 = Calculate.Pop();
@@ -2262,8 +2244,6 @@ public class ScriptManegerScroll : MonoBehaviour
 						condition = false;
 					}
 					Calculate.Push(val1 * val2);
-
-					show = string.Format("{0} != {1} ? {2}",val1,val2,condition);
 				break;
 				
 				case ">=":
@@ -2279,8 +2259,6 @@ public class ScriptManegerScroll : MonoBehaviour
 						condition = false;
 					}
 					Calculate.Push(val1 * val2);
-
-					show = string.Format("{0} >= {1} ? {2}",val1,val2,condition);
 				break;
 				
 				case "<=":
@@ -2296,8 +2274,6 @@ public class ScriptManegerScroll : MonoBehaviour
 						condition = false;
 					}
 					Calculate.Push(val1 * val2);
-
-					show = string.Format("{0} <= {1} ? {2}",val1,val2,condition);
 				break;
 				
 				case ">":
@@ -2313,8 +2289,6 @@ public class ScriptManegerScroll : MonoBehaviour
 						condition = false;
 					}
 					Calculate.Push(val1 * val2);
-
-					show = string.Format("{0} > {1} ? {2}",val1,val2,condition);
 				break;
 				
 				case "<":
@@ -2331,8 +2305,6 @@ public class ScriptManegerScroll : MonoBehaviour
 					}
 
 					Calculate.Push(val1 * val2);
-
-					show = string.Format("{0} < {1} ? {2}",val1,val2,condition);
 				break;
 				
 				//if 非演算子 -> 数値にparse
