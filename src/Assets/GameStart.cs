@@ -170,8 +170,7 @@ public class GameMaster : MonoBehaviour
 
     //存在確認
     private bool OptionMisuzuMotionNumberFind(int number) {
-        float work1 = Mathf.Pow(2, (float)number);
-        int work2 = (int)work1;
+        int work2 = (int)Mathf.Pow(2, number);
         work2 = optionMisuzuPLayMotion & work2;
 
         if (work2 == 0) {
@@ -221,8 +220,7 @@ public class GameMaster : MonoBehaviour
     }
     //存在確認
     private bool OptionTeruMotionNumberFind(int number) {
-        float work1 = Mathf.Pow(2, (float)number);
-        int work2 = (int)work1;
+        int work2 = (int)Mathf.Pow(2, number);
         work2 = optionTeruPLayMotion & work2;
 
         if (work2 == 0) {
@@ -259,8 +257,7 @@ public class GameMaster : MonoBehaviour
         
         //立ち絵データをUPを検出
         //bit演算で確認
-        float work1 = Mathf.Pow(2, (float)onoff);
-        int work2 = (int)work1;
+        int work2 = (int)Mathf.Pow(2, onoff);
         optionMisuzuPLayMotion = optionMisuzuPLayMotion | work2;
 
         PlayerPrefs.SetInt("OptionMisuzuPLayMotion" , optionMisuzuPLayMotion);  
@@ -280,8 +277,7 @@ public class GameMaster : MonoBehaviour
         
         //立ち絵データをUPを検出
         //bit演算で確認
-        float work1 = Mathf.Pow(2, (float)onoff);
-        int work2 = (int)work1;
+        int work2 = (int)Mathf.Pow(2, onoff);
         optionTeruPLayMotion = optionTeruPLayMotion | work2;
 
         PlayerPrefs.SetInt("OptionTeruPLayMotion" , optionTeruPLayMotion);  
@@ -317,8 +313,7 @@ public class GameMaster : MonoBehaviour
 
     //存在確認
     private bool OptionPlayEndingNumberFind(int number) {
-        float work1 = Mathf.Pow(2, (float)number);
-        int work2 = (int)work1;
+        int work2 = (int)Mathf.Pow(2, number);
         work2 = optionPLayEnding & work2;
 
         if (work2 == 0) {
@@ -335,8 +330,7 @@ public class GameMaster : MonoBehaviour
         unLockChk = 0;
         optionPLayEnding = PlayerPrefs.GetInt("OptionPLayEnding");
 
-        float work1 = Mathf.Pow(2, (float)num);
-        int work2 = (int)work1;
+        int work2 = (int)Mathf.Pow(2, num);
 
         int work = PlayerPrefs.GetInt("OptionUnlockFlagEnding");
         int ChkDigit = optionPLayEnding & work2;

@@ -1257,7 +1257,7 @@ public class ScriptManegerScroll : MonoBehaviour
 		{
 			
 			Vector2 position = new Vector2(-65,0f);
-			GameObject button = Instantiate(LogSceneButton) as GameObject;
+			GameObject button = Instantiate(LogSceneButton);
 			button.transform.SetParent(textWindowScroll.GetComponent<RectTransform>(), false);
 			button.GetComponent<RectTransform>().anchoredPosition = position;
 			button.GetComponent<Button>().onClick.AddListener(BackLogSceneBack);
@@ -1267,7 +1267,7 @@ public class ScriptManegerScroll : MonoBehaviour
 		{	
 
 			Vector2 position = new Vector2(-textWindowScroll.GetComponent<RectTransform>().rect.width+65,0f);
-			GameObject button = Instantiate(LogSceneButton) as GameObject;
+			GameObject button = Instantiate(LogSceneButton);
 			button.transform.SetParent(textWindowScroll.GetComponent<RectTransform>(), false);
 			button.GetComponent<RectTransform>().anchoredPosition = position;
 			Vector3 charSize = new Vector3(-1,1,1); 
@@ -1592,7 +1592,7 @@ public class ScriptManegerScroll : MonoBehaviour
 			if(chapterAllText[i].Length > 1 && chapterAllText[i].Substring(0,2) == "</")
 			{	
 				string tempLiner = chapterAllText[i].Substring(2);
-				string[] scriptCommand = tempLiner.Split(':');
+				string[] scriptCommand = tempLiner.Split(SeparateParameters);
 				
 				//コマンドによって格納処理を分ける
 				switch(scriptCommand[0])
@@ -2164,7 +2164,7 @@ public class ScriptManegerScroll : MonoBehaviour
 					//数値にparse可能でしたら
 					if(floatValue == true)
 					{
-						Calculate.Push((float)varValue);
+						Calculate.Push(varValue);
 					}
 					else
 					{
@@ -2332,7 +2332,7 @@ public class ScriptManegerScroll : MonoBehaviour
 					//数値にparse可能でしたら
 					if(floatValue == true)
 					{
-						Calculate.Push((float)varValue);
+						Calculate.Push(varValue);
 					}
 					else
 					{

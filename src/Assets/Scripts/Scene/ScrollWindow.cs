@@ -331,7 +331,7 @@ public class ScrollWindow : MonoBehaviour
 						GameObject cutImage;
 						
 						//場面切替え画像のプリファブボックスを作成
-						cutImage = GameObject.Instantiate (imageCutObject) as GameObject;
+						cutImage = GameObject.Instantiate (imageCutObject);
 						
 						//子供の親子関係に成り代わる
 						cutImage.transform.SetParent (textWindow.GetComponent<RectTransform> (), false);
@@ -394,7 +394,7 @@ public class ScrollWindow : MonoBehaviour
 							setBgPosition = (bgDispPosition / setRect.width) - 0.1f;
 						}
 						
-						backGround = Instantiate (backImageObject) as GameObject;
+						backGround = Instantiate (backImageObject);
 						
 						//会話ウィンドウの子供に成り代わる
 						backGround.transform.SetParent (textWindow.GetComponent<RectTransform> (), false);
@@ -436,7 +436,7 @@ public class ScrollWindow : MonoBehaviour
 							setBgPosition = (bgDispPosition / setRect.width) - 0.1f;
 						}
 						
-						backGround = Instantiate (backGroundMusicObj) as GameObject;
+						backGround = Instantiate (backGroundMusicObj);
 						
 						//会話ウィンドウの子供に成り代わる
 						backGround.transform.SetParent (textWindow.GetComponent<RectTransform> (), false);
@@ -478,7 +478,7 @@ public class ScrollWindow : MonoBehaviour
 							setBgPosition = (bgDispPosition / setRect.width) - 0.1f;
 						}
 						
-						soundEffect = Instantiate (soundEffectObj) as GameObject;
+						soundEffect = Instantiate (soundEffectObj);
 						
 						//会話ウィンドウの子供に成り代わる
 						soundEffect.transform.SetParent (textWindow.GetComponent<RectTransform> (), false);
@@ -500,7 +500,7 @@ public class ScrollWindow : MonoBehaviour
 			else 
 			{
 				Vector2 tempVec2 = new Vector2(posX, posY + zeroPosY);
-				lineObject = Instantiate (lineBoxPrefab) as GameObject;
+				lineObject = Instantiate (lineBoxPrefab);
 				lineObject.transform.SetParent (textWindow.GetComponent<RectTransform> (), false);
 				lineObject.GetComponent<RectTransform> ().anchoredPosition = tempVec2;
 				lineObject.GetComponent<LineObjectPrefab> ().inText = pageTextAll [i];
@@ -542,7 +542,7 @@ public class ScrollWindow : MonoBehaviour
 			{	
 				//メニュー表示ライン分の範囲を置く
 				Vector2 tempVec2 = new Vector2(posX + fontSize / 2, posY + zeroPosY);
-				lineObject = Instantiate (lineBoxPrefab) as GameObject;
+				lineObject = Instantiate (lineBoxPrefab);
 				lineObject.transform.SetParent (textWindow.GetComponent<RectTransform> (), false);
 				lineObject.GetComponent<RectTransform> ().anchoredPosition = tempVec2;
 				
@@ -555,7 +555,7 @@ public class ScrollWindow : MonoBehaviour
 				//行上の文字表示では使うのに行ひとつ上の余白調整では使わない、どっちやねん!
 				lineObject.GetComponent<LineObjectPrefab> ().textWindowScrollEnd = scrollWinWidth;
 				
-				GameObject menu = Instantiate (menuObject) as GameObject;
+				GameObject menu = Instantiate (menuObject);
 				menu.transform.SetParent (textWindow.GetComponent<RectTransform> (), false);
 				Vector2 tempPos = new Vector2(posX + fontSize / 2, -(posY + heightMax / 2 + topSpace));
 				menu.GetComponent<RectTransform> ().anchoredPosition = tempPos;
@@ -661,7 +661,7 @@ public class ScrollWindow : MonoBehaviour
 					break;
 					
 				case "tatechuyoko":
-					GameObject charBox = Instantiate (characterBoxPrefab) as GameObject;
+					GameObject charBox = Instantiate (characterBoxPrefab);
 					charBox.transform.SetParent (lineObject.GetComponent<RectTransform> (), false);
 					charBox.GetComponent<RectTransform> ().sizeDelta
 						= new Vector2 (rubiStartPos * 2, rubiStartPos);
@@ -679,7 +679,7 @@ public class ScrollWindow : MonoBehaviour
 			else 
 			{
 				//変換された文字列を切り分ける際に使う
-				GameObject charBox = Instantiate (characterBoxPrefab) as GameObject;
+				GameObject charBox = Instantiate (characterBoxPrefab);
 				charBox.transform.SetParent (lineObject.GetComponent<RectTransform> (), false);
 				charBox.GetComponent<RectTransform> ().sizeDelta
 					= new Vector2 (rubiStartPos, rubiStartPos);
@@ -777,7 +777,7 @@ public class ScrollWindow : MonoBehaviour
 	{
 		for (int i = 0; i < rubiStr.Length; i++)
 		{
-			GameObject charBox = Instantiate (characterBoxPrefab) as GameObject;
+			GameObject charBox = Instantiate (characterBoxPrefab);
 			charBox.transform.SetParent (lineObject.GetComponent<RectTransform> (), false);
 			charBox.GetComponent<RectTransform> ().sizeDelta
 				= new Vector2 (boxSize, boxSize);
@@ -807,7 +807,7 @@ public class ScrollWindow : MonoBehaviour
 		//フォントサイズを半分にして表示する＆表示位置を１文字フォントサイズ分右に移動する
 		for (int i = 0; i < rubiStr.Length; i++)
 		{
-			GameObject charBox = Instantiate (characterBoxPrefab) as GameObject;
+			GameObject charBox = Instantiate (characterBoxPrefab);
 			charBox.transform.SetParent (lineObject.GetComponent<RectTransform> (), false);
 			charBox.GetComponent<RectTransform> ().sizeDelta
 				= new Vector2 (boxSize, boxSize);

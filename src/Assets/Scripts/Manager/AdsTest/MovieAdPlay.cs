@@ -158,7 +158,7 @@ public class MovieAdPlay : MonoBehaviour
         for (int i = 0; i < 3; i++)
         {
             //獲得コイン表示
-            GameObject coinB = (GameObject)Instantiate(getCoinObj);
+            GameObject coinB = Instantiate(getCoinObj);
             coinB.transform.position = pos;
 
             pos.x += +30f;
