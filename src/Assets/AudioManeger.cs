@@ -99,7 +99,7 @@ public class AudioManeger : MonoBehaviour {
 		yield return StartCoroutine(BGMLoadAll());
 	}
 	IEnumerator BGMLoadAll(){
-		for (int i = 0; i < 21; i++){
+		for (int i = 0; i < allBGMName.Length; i++){
 			resReq = Resources.LoadAsync<AudioClip>(allBGMName[i]);
 			while (resReq.isDone == false){
 				yield return 0;

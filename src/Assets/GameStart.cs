@@ -289,7 +289,7 @@ public class GameMaster : MonoBehaviour
     public void OptionEndingPlayNumberPlus() {
         audioManegerScript.MenuSelectSE3();
         OptionPlayEndingNumber++;
-        if (OptionPlayEndingNumber > 9) {
+        if (OptionPlayEndingNumber > EndingName.Length - 1) {
             OptionPlayEndingNumber = 0;
         }
         OptionPlayEndingNumberSet();
@@ -298,7 +298,7 @@ public class GameMaster : MonoBehaviour
         audioManegerScript.MenuSelectSE3();
         OptionPlayEndingNumber--;
         if (OptionPlayEndingNumber < 0) {
-            OptionPlayEndingNumber = 9;
+            OptionPlayEndingNumber = EndingName.Length - 1;
         }
         OptionPlayEndingNumberSet();
     }
