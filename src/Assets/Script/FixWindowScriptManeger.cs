@@ -26,14 +26,14 @@ public class FixWindowScriptManeger : MonoBehaviour {
         public float printStartTime;
         public int printCharaCount;
 
-        public PrintQue(string p1, float p2,int p3) : this() {
-           printCommand = p1;
-           printStartTime = p2;
-            printCharaCount = p3;
+        public PrintQue(string printCommand, float printStartTime, int printCharaCount) {
+            this.printCommand = printCommand;
+            this.printStartTime = printStartTime;
+            this.printCharaCount = printCharaCount;
         }
     }
 
-    List<FixWindowScriptManeger.PrintQue> printQueArray = new List<PrintQue>();
+    List<PrintQue> printQueArray = new List<PrintQue>();
 
 
     float nextCommandGetCounter;
@@ -147,7 +147,7 @@ public class FixWindowScriptManeger : MonoBehaviour {
             case 99:
                 //ここではENDING
                 skipButton.SetActive(false);
-                StartCoroutine(OpeningWiat());
+                StartCoroutine(OpeningWait());
                 break;
         }
     }
@@ -190,9 +190,9 @@ public class FixWindowScriptManeger : MonoBehaviour {
     public void FixWindowScriptInit(string fileName) {
         scriptFlag = true;
         touchCheckButtonObj.SetActive(true);
-        var onemore = textWindow.GetComponent<Image>().color;
-        onemore.a = 1;
-        textWindow.GetComponent<Image>().color = onemore;
+        var windowColor = textWindow.GetComponent<Image>().color;
+        windowColor.a = 1;
+        textWindow.GetComponent<Image>().color = windowColor;
         //ノベル部のTextAssetの読み込み
         TextAsset textAsset = Resources.Load("Text/" + fileName) as TextAsset;
         string[] commandScript = textAsset.text.Split('\n');
@@ -260,13 +260,13 @@ public class FixWindowScriptManeger : MonoBehaviour {
                     //Ending終了のコマンド
                     FixWindowClear();
                     AudioManegerObj.GetComponent<AudioManeger>().BGM_FadeOut(0.7f);
-                    StartCoroutine(OpeningWiat());
+                    StartCoroutine(OpeningWait());
                     break;
 
             }
         }
     }
-    private IEnumerator OpeningWiat() {
+    private IEnumerator OpeningWait() {
         yield return new WaitForSeconds(0.7f);
         if (endingInitOption) {
             AudioManegerObj.GetComponent<AudioManeger>().AudioDataLoad("BGMSummerSky", 3);
@@ -296,12 +296,12 @@ public class FixWindowScriptManeger : MonoBehaviour {
     void OPEDprefabObjectSet(string command) {
         string[] oneLine = command.Split(SeparateParameters);
 
-        GameObject constrabObj = Resources.Load(oneLine[2]) as GameObject;
-        var constructorObj = Instantiate(constrabObj);
+        GameObject prefabObj = Resources.Load(oneLine[2]) as GameObject;
+        var instanceObj = Instantiate(prefabObj);
         Vector3 pos1 = new Vector3(float.Parse(oneLine[3]),
                                                 float.Parse(oneLine[4]),
                                                 float.Parse(oneLine[5]));
-        constructorObj.transform.position = pos1;
+        instanceObj.transform.position = pos1;
     }
 
     void OPEDbuttonSet(string command) {
@@ -312,8 +312,8 @@ public class FixWindowScriptManeger : MonoBehaviour {
 
         Vector2 pos1 = new Vector2(-x1 + screenWidth, -y1 + this.screenHeight);
 
-        GameObject buttonColstrab = Resources.Load(oneLine[2]) as GameObject;
-        var buttonObj = Instantiate(buttonColstrab);
+        GameObject buttonPrefab = Resources.Load(oneLine[2]) as GameObject;
+        var buttonObj = Instantiate(buttonPrefab);
         //親オブジェクトの指定
         buttonObj.transform.SetParent(textWindow.GetComponent<RectTransform>(),false);
 
@@ -341,9 +341,9 @@ public class FixWindowScriptManeger : MonoBehaviour {
     void OPEDspriteImageSet(string command) {
         //SpriteImage:3X:3Y:iX:iY:ZD:mX:mY:ETZD:MMS:FITime:ERTime:FOTime:SizeX:SizeY
         string[] spriteImageInitStr = command.Split(SeparateParameters);
-        float screenWidthInt = float.Parse(spriteImageInitStr[3]) * this.screenWidth + this.screenWidth / 2;
-        float screenHeightInt = float.Parse(spriteImageInitStr[4]) * this.screenHeight + this.screenHeight / 2;
-        Vector2 spriteImagePos = new Vector2(-screenWidthInt + this.screenWidth, -screenHeightInt + this.screenHeight);
+        float screenPosX = float.Parse(spriteImageInitStr[3]) * this.screenWidth + this.screenWidth / 2;
+        float screenPosY = float.Parse(spriteImageInitStr[4]) * this.screenHeight + this.screenHeight / 2;
+        Vector2 spriteImagePos = new Vector2(-screenPosX + this.screenWidth, -screenPosY + this.screenHeight);
 
         GameObject spriteImageSrc = Instantiate(oPEDspriteImagePrefab);
 
@@ -353,28 +353,28 @@ public class FixWindowScriptManeger : MonoBehaviour {
         Vector3 spriteImageSrcRot = new Vector3(0, 0, float.Parse(spriteImageInitStr[5]));
         spriteImageSrc.GetComponent<RectTransform>().localEulerAngles = spriteImageSrcRot;
 
-        screenWidthInt = this.screenWidth - (float.Parse(spriteImageInitStr[6]) * this.screenWidth + this.screenWidth / 2);
-        screenHeightInt = this.screenHeight - (float.Parse(spriteImageInitStr[7]) * this.screenHeight + this.screenHeight / 2);
-        Vector2 spriteImageDestPos = new Vector2(screenWidthInt, screenHeightInt);
+        screenPosX = this.screenWidth - (float.Parse(spriteImageInitStr[6]) * this.screenWidth + this.screenWidth / 2);
+        screenPosY = this.screenHeight - (float.Parse(spriteImageInitStr[7]) * this.screenHeight + this.screenHeight / 2);
+        Vector2 spriteImageDestPos = new Vector2(screenPosX, screenPosY);
 
         spriteImageSrc.GetComponent<RectTransform>().anchoredPosition = spriteImageDestPos;
-        screenWidthInt = spriteImageSrc.GetComponent<RectTransform>().anchoredPosition.x;
-        screenHeightInt = spriteImageSrc.GetComponent<RectTransform>().anchoredPosition.y;
+        screenPosX = spriteImageSrc.GetComponent<RectTransform>().anchoredPosition.x;
+        screenPosY = spriteImageSrc.GetComponent<RectTransform>().anchoredPosition.y;
 
         OPEDspriteImagePrefab sipSrc = spriteImageSrc.GetComponent<OPEDspriteImagePrefab>();
 
-        sipSrc.moveX = screenWidthInt;
-        sipSrc.moveY = screenHeightInt;
+        sipSrc.moveX = screenPosX;
+        sipSrc.moveY = screenPosY;
         sipSrc.startTurnZ = float.Parse(spriteImageInitStr[5]);
         sipSrc.endTurnZ = float.Parse(spriteImageInitStr[8]);
         sipSrc.moveTime = float.Parse(spriteImageInitStr[9]);
 
         spriteImageSrc.GetComponent<RectTransform>().anchoredPosition = spriteImagePos;
-        screenWidthInt = spriteImageSrc.GetComponent<RectTransform>().anchoredPosition.x;
-        screenHeightInt = spriteImageSrc.GetComponent<RectTransform>().anchoredPosition.y;
+        screenPosX = spriteImageSrc.GetComponent<RectTransform>().anchoredPosition.x;
+        screenPosY = spriteImageSrc.GetComponent<RectTransform>().anchoredPosition.y;
 
-        sipSrc.startX = screenWidthInt;
-        sipSrc.startY = screenHeightInt;
+        sipSrc.startX = screenPosX;
+        sipSrc.startY = screenPosY;
         sipSrc.eraseTime = float.Parse(spriteImageInitStr[11]);
         sipSrc.fadeInTime = float.Parse(spriteImageInitStr[10]);
         sipSrc.fadeOutTime = float.Parse(spriteImageInitStr[12]);
@@ -413,10 +413,10 @@ public class FixWindowScriptManeger : MonoBehaviour {
                     //現在表示しているのは何番目の文字か
                     int count = printQueArray[j - printQueArrayCount].printCharaCount;
 
-                    float screenWidthInt = float.Parse(scriptOneLine[3]) * this.screenWidth + this.screenWidth / 2;
+                    float screenPosX = float.Parse(scriptOneLine[3]) * this.screenWidth + this.screenWidth / 2;
                     float textPosOffset = PosOffsetCalc(count1, float.Parse(scriptOneLine[5]), scriptOneLine[2]);
-                    float screenHeightInt = float.Parse(scriptOneLine[4]) * this.screenHeight + this.screenHeight / 2 + textPosOffset;
-                    Vector2 textPrintPos = new Vector2(-screenWidthInt + this.screenWidth, -screenHeightInt + this.screenHeight);
+                    float screenPosY = float.Parse(scriptOneLine[4]) * this.screenHeight + this.screenHeight / 2 + textPosOffset;
+                    Vector2 textPrintPos = new Vector2(-screenPosX + this.screenWidth, -screenPosY + this.screenHeight);
 
                     GameObject textSrc = Instantiate(fixWindowTextCharacterPrefab);
 
@@ -523,7 +523,7 @@ public class FixWindowScriptManeger : MonoBehaviour {
 
                     count++;
 
-                    FixWindowScriptManeger.PrintQue tmp = printQueArray[j - printQueArrayCount];
+                    PrintQue tmp = printQueArray[j - printQueArrayCount];
                     tmp.printCharaCount = count;
                     printQueArray[j - printQueArrayCount] = tmp;
                     int wordCount = scriptOneLine[2].Length - 1;
