@@ -14,40 +14,40 @@ public class AudioManeger : MonoBehaviour {
 	{
 		public string name;
 		public AudioClip voice;
-		public VoiceData(string p1, AudioClip p2) 
+		public VoiceData(string name, AudioClip voice) 
 		{ 
-			name = p1; 
-			voice = p2; 
+			this.name = name;
+			this.voice = voice;
 		} 
 	}
 	private struct BackGroundMusicData
 	{
 		public string name;
 		public AudioClip backGroundMusic;
-		public BackGroundMusicData(string p1, AudioClip p2) 
+		public BackGroundMusicData(string name, AudioClip backGroundMusic) 
 		{ 
-			name = p1; 
-			backGroundMusic = p2; 
+			this.name = name;
+			this.backGroundMusic = backGroundMusic;
 		} 
 	}
 	private struct BackGroundMusicWork
 	{
 		public int num;
 		public float transTime;
-		public BackGroundMusicWork(int p1, float p2) 
+		public BackGroundMusicWork(int num, float transTime) 
 		{ 
-			num = p1; 
-			transTime = p2; 
+			this.num = num;
+			this.transTime = transTime;
 		} 
 	}
 	private struct SoundEffectData
 	{
 		public string name;
 		public AudioClip soundEffect;
-		public SoundEffectData(string p1, AudioClip p2) 
+		public SoundEffectData(string name, AudioClip soundEffect) 
 		{ 
-			name = p1; 
-			soundEffect = p2; 
+			this.name = name;
+			this.soundEffect = soundEffect;
 		} 
 	}
 	public int nowDrawBack;

@@ -12,20 +12,20 @@ public class BackGroundManeger : MonoBehaviour {
 	{
 		public string name;
 		public Sprite backImage;
-		public BackImageData(string p1, Sprite p2) 
+		public BackImageData(string name, Sprite backImage) 
 		{ 
-			name = p1; 
-			backImage = p2; 
+			this.name = name;
+			this.backImage = backImage;
 		} 
 	}
 	private struct BackImageWork
 	{
 		public int num;
 		public float transTime;
-		public BackImageWork(int p1, float p2) 
+		public BackImageWork(int num, float transTime) 
 		{ 
-			num = p1; 
-			transTime = p2; 
+			this.num = num;
+			this.transTime = transTime;
 		} 
 	}
 	private List<BackImageData> sceneBackImage = new List<BackImageData>();

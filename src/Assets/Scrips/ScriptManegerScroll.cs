@@ -1529,11 +1529,11 @@ public class ScriptManegerScroll : MonoBehaviour
 		public int lineNumber;//マスターデータでの開始行
 		public string sceneTitle;//シーンタイトル
 		
-		public SceneIndex(string p1, int p2, string p3) 
+		public SceneIndex(string sceneName, int lineNumber, string sceneTitle) 
 		{
-			sceneName = p1;
-			lineNumber = p2;
-			sceneTitle = p3;
+			this.sceneName = sceneName;
+			this.lineNumber = lineNumber;
+			this.sceneTitle = sceneTitle;
 		}
 	}
 	
@@ -1542,10 +1542,10 @@ public class ScriptManegerScroll : MonoBehaviour
 	{
 		public string name;//変数の名前
 		public int	num;//変数の値
-		public VariableData(string p1, int p2) 
+		public VariableData(string name, int num) 
 		{
-			name = p1;
-			num = p2;
+			this.name = name;
+			this.num = num;
 		}
 	}
 	
@@ -1558,14 +1558,14 @@ public class ScriptManegerScroll : MonoBehaviour
 		public int commandLength;
 		public string varName;
 		public string varNum;
-		public MenuData(string p1, string p2, string p3, int p4, string p5, string p6) 
+		public MenuData(string text, string condtion, string scene, int commandLength, string varName, string varNum) 
 		{
-			text = p1;
-			condtion = p2;
-			scene = p3;
-			commandLength = p4;
-			varName = p5;
-			varNum = p6;
+			this.text = text;
+			this.condtion = condtion;
+			this.scene = scene;
+			this.commandLength = commandLength;
+			this.varName = varName;
+			this.varNum = varNum;
 		}
 	}
 	
@@ -1575,9 +1575,9 @@ public class ScriptManegerScroll : MonoBehaviour
 		//シーンログの文章
 		public List<string> SceneLogData;
 		
-		public SceneLog(List<string> p1) 
+		public SceneLog(List<string> sceneLogData) 
 		{
-			SceneLogData= p1;
+			SceneLogData = sceneLogData;
 		}
 	}
 	
