@@ -1969,26 +1969,26 @@ public class ScriptManegerScroll : MonoBehaviour
 		for (int i = 0; i < randOpr.Length; i++)
 		{
 			int varValue;
-			bool floatValue = true;
+			bool numberFlag = true;
 			
 			//数値でなければ変数として取得
 			if(int.TryParse(randOpr[i] , out varValue) == false)
 			{
-				floatValue = false;
+				numberFlag = false;
 				
 				varValue = VariableDataGet(randOpr[i]);
 				if(varValue == -9999999)
 				{
-					floatValue = false;
+					numberFlag = false;
 				}
 				else
 				{
-					floatValue = true;
+					numberFlag = true;
 				}
 				
 			}
 			
-			if(floatValue == true)
+			if(numberFlag == true)
 			{
 				if (0 < RPN.Length)
 					RPN.Append(" ");
@@ -2030,7 +2030,7 @@ public class ScriptManegerScroll : MonoBehaviour
 				}
 			}
 			//if パースできなかったら
-			if (!floatValue && opPriority == -1)
+			if (!numberFlag && opPriority == -1)
 			{
 				Debug.Log(randOpr[i] + " ERR!!! 数式として不正な文字列があります");
 			}
@@ -2142,27 +2142,27 @@ public class ScriptManegerScroll : MonoBehaviour
 				//if 非演算子 -> 数値にparse
 				default:
 					int varValue;
-					bool floatValue = true;
+					bool numberFlag = true;
 					
 					//数値でなければ変数として取得
 					if(int.TryParse(randOpr[i] , out varValue) == false)
 					{
-						floatValue = false;
+						numberFlag = false;
 						
 						varValue = VariableDataGet(randOpr[i]);
 						if(varValue == -9999999)
 						{
-							floatValue = false;
+							numberFlag = false;
 						}
 						else
 						{
-							floatValue = true;
+							numberFlag = true;
 						}
 					
 					}
 					
 					//数値にparse可能でしたら
-					if(floatValue == true)
+					if(numberFlag == true)
 					{
 						Calculate.Push(varValue);
 					}
@@ -2310,27 +2310,27 @@ public class ScriptManegerScroll : MonoBehaviour
 				//if 非演算子 -> 数値にparse
 				default:
 					int varValue;
-					bool floatValue = true;
+					bool numberFlag = true;
 					
 					//数値でなければ変数として取得
 					if(int.TryParse(randOpr[i] , out varValue) == false)
 					{
-						floatValue = false;
+						numberFlag = false;
 						
 						varValue = VariableDataGet(randOpr[i]);
 						if(varValue == -9999999)
 						{
-							floatValue = false;
+							numberFlag = false;
 						}
 						else
 						{
-							floatValue = true;
+							numberFlag = true;
 						}
 					
 					}
 					
 					//数値にparse可能でしたら
-					if(floatValue == true)
+					if(numberFlag == true)
 					{
 						Calculate.Push(varValue);
 					}
