@@ -107,7 +107,7 @@ public class AudioManeger : MonoBehaviour {
 			bgmCashArray[i] = resReq.asset as AudioClip;
 		}
 	}
-	private AudioClip BgmDataAllLoad(string name){
+	private AudioClip BgmCashGet(string name){
 		AudioClip audio = bgmCashArray[0];//とりあえず保険として0番目を固定で登録しておこう・・・
 		//				nameで指定したクリップが含まれているか探す、ログに出された音楽名はここで参照するキラ☆
 		for (int i = 0; i < bgmCashArray.Length; i++){
@@ -122,8 +122,8 @@ public class AudioManeger : MonoBehaviour {
 		int num = allVoiceName.Length;
 		for(int n = 0; n < num; n++){
 			AudioClip audio = Resources.Load("VoiceData/" + allVoiceName[n]) as AudioClip;
-			VoiceData workTime = new VoiceData(allVoiceName[n], audio);
-			voiceBuffer.Add(workTime);
+			VoiceData workVoice = new VoiceData(allVoiceName[n], audio);
+			voiceBuffer.Add(workVoice);
 		}
 	}
 
@@ -164,9 +164,9 @@ public class AudioManeger : MonoBehaviour {
 		}
 		// OFFゲームマスタから音を出すか出さないか聞いて鳴らなくする
 		if (gameMasterObj.GetComponent<GameMaster> ().soundCondition == false) {
-			audioSourceBGM.volume *= 0;
-			audioSourceSE.volume *= 0;
-			audioSourceSE2.volume *= 0;
+			audioSourceBGM.volume = 0;
+			audioSourceSE.volume = 0;
+			audioSourceSE2.volume = 0;
 			soundOffFlag = true;
 		}
 		// ONゲームマスタから音を出すか出さないか聞いて鳴る（OFFから戻ったときにマスター音量へ戻す）
@@ -252,7 +252,7 @@ public class AudioManeger : MonoBehaviour {
 	}
 	//ここから引数を選択して再生できるようにする
 	public void AudioDataLoad(string name, int audioNo){
-		AudioClip audio = BgmDataAllLoad(name);
+		AudioClip audio = BgmCashGet(name);
 		switch(audioNo){
 			case 0:
 
