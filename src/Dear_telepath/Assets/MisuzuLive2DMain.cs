@@ -78,8 +78,8 @@ public class MisuzuLive2DMain : MonoBehaviour
         motionManager = new MotionQueueManager();
 
         //->Live2D個人
-        float left = live2DModel.getCanvasWidth();
-        live2DCanvasPos = Matrix4x4.Ortho(0, left, left, 0, -50.0f, 50.0f);
+        float modelWidth = live2DModel.getCanvasWidth();
+        live2DCanvasPos = Matrix4x4.Ortho(0, modelWidth, modelWidth, 0, -50.0f, 50.0f);
 
 
 
@@ -90,11 +90,11 @@ public class MisuzuLive2DMain : MonoBehaviour
         
 
         //メッシュの変換
-        float asx = float.Parse(commandBuff[2]);
-        float bsx = asx * currentscale.x;
-        float bsy = asx * currentscale.y;
-        float bsz = asx * currentscale.z;
-        transform.localScale = new Vector3(bsx, bsy, bsz);
+        float modelScale = float.Parse(commandBuff[2]);
+        float scaleX = modelScale * currentscale.x;
+        float scaleY = modelScale * currentscale.y;
+        float scaleZ = modelScale * currentscale.z;
+        transform.localScale = new Vector3(scaleX, scaleY, scaleZ);
 
         
 
@@ -129,7 +129,6 @@ public class MisuzuLive2DMain : MonoBehaviour
         modelpath = path + "/";
 
 
-        mocFile = new TextAsset();
         mocFile = Resources.Load(modelpath + json.get("model").toString(), typeof(TextAsset)) as TextAsset;
 
 
@@ -191,7 +190,6 @@ public class MisuzuLive2DMain : MonoBehaviour
         if (json.getMap(null).ContainsKey("pose"))
         {
             Value jsonpose = json.get("pose");
-            poseFile = new TextAsset();
             poseFile = Resources.Load(modelpath + jsonpose.toString(), typeof(TextAsset)) as TextAsset;
             char[] poses = poseFile.text.ToCharArray();
             pose = L2DPose.load(poses);
@@ -200,7 +198,6 @@ public class MisuzuLive2DMain : MonoBehaviour
         if (json.getMap(null).ContainsKey("physics"))
         {
             Value jsonphysics = json.get("physics");
-            physicsFile = new TextAsset();
             physicsFile = Resources.Load(modelpath + jsonphysics.toString(), typeof(TextAsset)) as TextAsset;
             char[] physicss = physicsFile.text.ToCharArray();
             physics = L2DPhysics.load(physicss);
