@@ -57,7 +57,7 @@ public class LineObjectPrefab : MonoBehaviour
         scrollPos = textWindowScrollRect.anchoredPosition;
 
         //自行とスクロールウィンドウの座標の差分
-        float miriness = Mathf.Abs(lPos.x - (textWindowScrollEnd / 2)) - scrollPos.x;
+        float posDiff = Mathf.Abs(lPos.x - (textWindowScrollEnd / 2)) - scrollPos.x;
         //自行の子供の数
         int lineObjSousu = transform.childCount;
 
@@ -65,7 +65,7 @@ public class LineObjectPrefab : MonoBehaviour
 
 
 
-        if (((miriness > 0 - fontSize) && (miriness < scrollwindowSize.width + (fontSize / 2))))
+        if (((posDiff > 0 - fontSize) && (posDiff < scrollwindowSize.width + (fontSize / 2))))
         {
             //子供がいない場合に文字列オブジェクトを生成する
             if (lineObjSousu == 0)

@@ -29,12 +29,12 @@ public class BackGroundMusicPrefab : MonoBehaviour {
 		lPos = this.GetComponent<RectTransform>().anchoredPosition;
 		textWindowScrollRect = textWindowScroll.GetComponent<RectTransform>();
 		scrollwindowSize = scrollWindow.GetComponent<RectTransform> ().rect;
-		rangeFlag = ObecjtStateChk ();
+		rangeFlag = ObjectStateChk ();
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		int nextRangeFlag = ObecjtStateChk();
+		int nextRangeFlag = ObjectStateChk();
 		if (nextRangeFlag!=rangeFlag) {
 			switch (rangeFlag) {
 			case 0:
@@ -57,15 +57,15 @@ public class BackGroundMusicPrefab : MonoBehaviour {
 		}
 	}
 
-	private int ObecjtStateChk(){
+	private int ObjectStateChk(){
 		scrollPos = textWindowScrollRect.anchoredPosition;
 		float scrollMath = textWindowScrollEnd-lPos.x-(textWindowScrollEnd/2) - scrollPos.x;
-		int teruOutRangeFlag;
+		int outRangeFlag;
 		if (scrollMath > scrollwindowSize.width * changeBgPosition) {
-			teruOutRangeFlag = 0;//teruPrefab無し
+			outRangeFlag = 0;//まだ越えていない
 		} else {
-			teruOutRangeFlag = 1;//teruPrefabあり
+			outRangeFlag = 1;//越えた
 		}
-		return teruOutRangeFlag;
+		return outRangeFlag;
 	}
 }

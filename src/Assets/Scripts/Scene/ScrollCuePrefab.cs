@@ -25,12 +25,12 @@ public abstract class ScrollCuePrefab : MonoBehaviour {
 		lPos = this.GetComponent<RectTransform>().anchoredPosition;
 		textWindowScrollRect = textWindowScroll.GetComponent<RectTransform>();
 		scrollwindowSize = scrollWindow.GetComponent<RectTransform> ().rect;
-		rangeFlag = ObecjtStateChk ();
+		rangeFlag = ObjectStateChk ();
 	}
 
 	// Update is called once per frame
 	void Update () {
-		int nextRangeFlag = ObecjtStateChk();
+		int nextRangeFlag = ObjectStateChk();
 		if (nextRangeFlag != rangeFlag) {
 			if (nextRangeFlag != 0) {
 				NextSet();
@@ -41,7 +41,7 @@ public abstract class ScrollCuePrefab : MonoBehaviour {
 		}
 	}
 
-	private int ObecjtStateChk(){
+	private int ObjectStateChk(){
 		float scrollMath = textWindowScrollEnd-lPos.x-(textWindowScrollEnd/2) - textWindowScrollRect.anchoredPosition.x;
 		if (scrollMath > scrollwindowSize.width * ChangePosition) {
 			return 0;//まだ越えていない
