@@ -460,9 +460,7 @@ public class GameMaster : MonoBehaviour
 	}
 
 	private IEnumerator MainTitleStart() {
-        {
-            yield return StartCoroutine(FadeOut(0.5f));
-        }
+        yield return StartCoroutine(FadeOut(0.5f));
         scriptManegerScroll.FadeIn(0.4f);
         MainTitleImage.SetActive(true);
         Color workcolor = textFixWindow.GetComponent<Image>().color;

@@ -345,8 +345,6 @@ public class ScrollWindow : MonoBehaviour
 						//窓サイズと会話ダイアロボックスのサイズは同一のため切替え画像サイズは窓と同一
 						float cutBackWidthOffset = (rect.height) * (refSprite.bounds.size.x / refSprite.bounds.size.y);
 
-						Rect sizeHandler = new Rect (0, 0, cutBackWidthOffset, rect.height);
-						
 						//場面切替え横サイズの調整
 						cutImage.GetComponent<RectTransform> ().SetSizeWithCurrentAnchors (
 							RectTransform.Axis.Horizontal, cutBackWidthOffset);

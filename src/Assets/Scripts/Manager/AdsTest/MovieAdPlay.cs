@@ -161,7 +161,7 @@ public class MovieAdPlay : MonoBehaviour
             GameObject coinB = Instantiate(getCoinObj);
             coinB.transform.position = pos;
 
-            pos.x += +30f;
+            pos.x += 30f;
 
             //コイン音
             audioSourceSE.clip = click;
