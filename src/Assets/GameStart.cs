@@ -245,11 +245,11 @@ public class GameMaster : MonoBehaviour
     }
     //Misuzu
     private void MisuzuMotionFlagSet(string name) {
-        int onoff = 0;
+        int motionNumber = 0;
         //擬似検索
         for (int i = 0;i < MisuzuMotionName.Length;i++) {
             if (name == MisuzuMotionName[i] + ".mtn") {
-                onoff = i;
+                motionNumber = i;
             }
         }
 
@@ -257,7 +257,7 @@ public class GameMaster : MonoBehaviour
         
         //立ち絵データをUPを検出
         //bit演算で確認
-        int work2 = (int)Mathf.Pow(2, onoff);
+        int work2 = (int)Mathf.Pow(2, motionNumber);
         optionMisuzuPLayMotion = optionMisuzuPLayMotion | work2;
 
         PlayerPrefs.SetInt("OptionMisuzuPLayMotion" , optionMisuzuPLayMotion);  
@@ -265,11 +265,11 @@ public class GameMaster : MonoBehaviour
 
     //Teru
     private void TeruMotionFlagSet(string name) {
-        int onoff = 0;
+        int motionNumber = 0;
         //擬似検索
         for (int i = 0;i < TeruMotionName.Length;i++) {
             if (name == TeruMotionName[i] + ".mtn") {
-                onoff = i;
+                motionNumber = i;
             }
         }
 
@@ -277,7 +277,7 @@ public class GameMaster : MonoBehaviour
         
         //立ち絵データをUPを検出
         //bit演算で確認
-        int work2 = (int)Mathf.Pow(2, onoff);
+        int work2 = (int)Mathf.Pow(2, motionNumber);
         optionTeruPLayMotion = optionTeruPLayMotion | work2;
 
         PlayerPrefs.SetInt("OptionTeruPLayMotion" , optionTeruPLayMotion);  
