@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,6 +16,8 @@ public class OpeningTests : GameTest
 	[Fact]
 	public void OpeningPlaysItsTextSpriteEffectAndMusic()
 	{
+		// 小数点がコンマの端末でも台本の数値は同じに読む
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Wait(1.2f);
 		AudioSource bgm = Audio().audioSourceBGM;
 		Assert.Equal("BGMSummerSky", bgm.clip.name);

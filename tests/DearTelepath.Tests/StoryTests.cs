@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,6 +61,8 @@ public class StoryTests : GameTest
 	[Fact]
 	public void ScrollingFillsLinesInViewAndCuesChangeAndUndo()
 	{
+		// 小数点がコンマの端末でもきっかけの位置と時間は同じに読む
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		StartNewGame();
 		string first = ShownLines()[0];
 		Assert.DoesNotContain("ChoiceButton", Screen());

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -204,7 +205,7 @@ public class FixWindowScriptManeger : MonoBehaviour {
 
             //一行ずつは待機時間・コマンド・値で記載し:で区切って記載する。
 
-            nextCommandGetCounter = float.Parse(scriptOneLine[0]);
+            nextCommandGetCounter = float.Parse(scriptOneLine[0], CultureInfo.InvariantCulture);
 
             switch (scriptOneLine[1]) {
                 case "PRINT":
@@ -298,17 +299,17 @@ public class FixWindowScriptManeger : MonoBehaviour {
 
         GameObject prefabObj = Resources.Load(oneLine[2]) as GameObject;
         var instanceObj = Instantiate(prefabObj);
-        Vector3 pos1 = new Vector3(float.Parse(oneLine[3]),
-                                                float.Parse(oneLine[4]),
-                                                float.Parse(oneLine[5]));
+        Vector3 pos1 = new Vector3(float.Parse(oneLine[3], CultureInfo.InvariantCulture),
+                                                float.Parse(oneLine[4], CultureInfo.InvariantCulture),
+                                                float.Parse(oneLine[5], CultureInfo.InvariantCulture));
         instanceObj.transform.position = pos1;
     }
 
     void OPEDbuttonSet(string command) {
         string[] oneLine = command.Split(SeparateParameters);
 
-        float x1 = float.Parse(oneLine[3]) * screenWidth + screenWidth / 2;
-        float y1 = float.Parse(oneLine[4]) * this.screenHeight + this.screenHeight / 2;
+        float x1 = float.Parse(oneLine[3], CultureInfo.InvariantCulture) * screenWidth + screenWidth / 2;
+        float y1 = float.Parse(oneLine[4], CultureInfo.InvariantCulture) * this.screenHeight + this.screenHeight / 2;
 
         Vector2 pos1 = new Vector2(-x1 + screenWidth, -y1 + this.screenHeight);
 
@@ -341,8 +342,8 @@ public class FixWindowScriptManeger : MonoBehaviour {
     void OPEDspriteImageSet(string command) {
         //SpriteImage:3X:3Y:iX:iY:ZD:mX:mY:ETZD:MMS:FITime:ERTime:FOTime:SizeX:SizeY
         string[] spriteImageInitStr = command.Split(SeparateParameters);
-        float screenPosX = float.Parse(spriteImageInitStr[3]) * this.screenWidth + this.screenWidth / 2;
-        float screenPosY = float.Parse(spriteImageInitStr[4]) * this.screenHeight + this.screenHeight / 2;
+        float screenPosX = float.Parse(spriteImageInitStr[3], CultureInfo.InvariantCulture) * this.screenWidth + this.screenWidth / 2;
+        float screenPosY = float.Parse(spriteImageInitStr[4], CultureInfo.InvariantCulture) * this.screenHeight + this.screenHeight / 2;
         Vector2 spriteImagePos = new Vector2(-screenPosX + this.screenWidth, -screenPosY + this.screenHeight);
 
         GameObject spriteImageSrc = Instantiate(oPEDspriteImagePrefab);
@@ -350,11 +351,11 @@ public class FixWindowScriptManeger : MonoBehaviour {
         //親オブジェクトの指定
         spriteImageSrc.transform.SetParent(textWindow.GetComponent<RectTransform>(),false);
 
-        Vector3 spriteImageSrcRot = new Vector3(0, 0, float.Parse(spriteImageInitStr[5]));
+        Vector3 spriteImageSrcRot = new Vector3(0, 0, float.Parse(spriteImageInitStr[5], CultureInfo.InvariantCulture));
         spriteImageSrc.GetComponent<RectTransform>().localEulerAngles = spriteImageSrcRot;
 
-        screenPosX = this.screenWidth - (float.Parse(spriteImageInitStr[6]) * this.screenWidth + this.screenWidth / 2);
-        screenPosY = this.screenHeight - (float.Parse(spriteImageInitStr[7]) * this.screenHeight + this.screenHeight / 2);
+        screenPosX = this.screenWidth - (float.Parse(spriteImageInitStr[6], CultureInfo.InvariantCulture) * this.screenWidth + this.screenWidth / 2);
+        screenPosY = this.screenHeight - (float.Parse(spriteImageInitStr[7], CultureInfo.InvariantCulture) * this.screenHeight + this.screenHeight / 2);
         Vector2 spriteImageDestPos = new Vector2(screenPosX, screenPosY);
 
         spriteImageSrc.GetComponent<RectTransform>().anchoredPosition = spriteImageDestPos;
@@ -365,9 +366,9 @@ public class FixWindowScriptManeger : MonoBehaviour {
 
         sipSrc.moveX = screenPosX;
         sipSrc.moveY = screenPosY;
-        sipSrc.startTurnZ = float.Parse(spriteImageInitStr[5]);
-        sipSrc.endTurnZ = float.Parse(spriteImageInitStr[8]);
-        sipSrc.moveTime = float.Parse(spriteImageInitStr[9]);
+        sipSrc.startTurnZ = float.Parse(spriteImageInitStr[5], CultureInfo.InvariantCulture);
+        sipSrc.endTurnZ = float.Parse(spriteImageInitStr[8], CultureInfo.InvariantCulture);
+        sipSrc.moveTime = float.Parse(spriteImageInitStr[9], CultureInfo.InvariantCulture);
 
         spriteImageSrc.GetComponent<RectTransform>().anchoredPosition = spriteImagePos;
         screenPosX = spriteImageSrc.GetComponent<RectTransform>().anchoredPosition.x;
@@ -375,9 +376,9 @@ public class FixWindowScriptManeger : MonoBehaviour {
 
         sipSrc.startX = screenPosX;
         sipSrc.startY = screenPosY;
-        sipSrc.eraseTime = float.Parse(spriteImageInitStr[11]);
-        sipSrc.fadeInTime = float.Parse(spriteImageInitStr[10]);
-        sipSrc.fadeOutTime = float.Parse(spriteImageInitStr[12]);
+        sipSrc.eraseTime = float.Parse(spriteImageInitStr[11], CultureInfo.InvariantCulture);
+        sipSrc.fadeInTime = float.Parse(spriteImageInitStr[10], CultureInfo.InvariantCulture);
+        sipSrc.fadeOutTime = float.Parse(spriteImageInitStr[12], CultureInfo.InvariantCulture);
 
         spriteImageSrc.GetComponent<Image>().sprite = OPEDimageSprite[int.Parse(spriteImageInitStr[2])];
         //サイズ変更
@@ -407,15 +408,15 @@ public class FixWindowScriptManeger : MonoBehaviour {
                 string[] scriptOneLine = printQueArray[j - printQueArrayCount].printCommand.Split(SeparateParameters);
                 float stTime = printQueArray[j - printQueArrayCount].printStartTime;
                 int count1 = printQueArray[j - printQueArrayCount].printCharaCount;
-                float writeTime = count1 * float.Parse(scriptOneLine[12]);
+                float writeTime = count1 * float.Parse(scriptOneLine[12], CultureInfo.InvariantCulture);
                 //遅延表示 
                 if (stTime + writeTime < Time.time) {
                     //現在表示しているのは何番目の文字か
                     int count = printQueArray[j - printQueArrayCount].printCharaCount;
 
-                    float screenPosX = float.Parse(scriptOneLine[3]) * this.screenWidth + this.screenWidth / 2;
-                    float textPosOffset = PosOffsetCalc(count1, float.Parse(scriptOneLine[5]), scriptOneLine[2]);
-                    float screenPosY = float.Parse(scriptOneLine[4]) * this.screenHeight + this.screenHeight / 2 + textPosOffset;
+                    float screenPosX = float.Parse(scriptOneLine[3], CultureInfo.InvariantCulture) * this.screenWidth + this.screenWidth / 2;
+                    float textPosOffset = PosOffsetCalc(count1, float.Parse(scriptOneLine[5], CultureInfo.InvariantCulture), scriptOneLine[2]);
+                    float screenPosY = float.Parse(scriptOneLine[4], CultureInfo.InvariantCulture) * this.screenHeight + this.screenHeight / 2 + textPosOffset;
                     Vector2 textPrintPos = new Vector2(-screenPosX + this.screenWidth, -screenPosY + this.screenHeight);
 
                     GameObject textSrc = Instantiate(fixWindowTextCharacterPrefab);
@@ -428,7 +429,7 @@ public class FixWindowScriptManeger : MonoBehaviour {
                     textSrc.GetComponent<Text>().text = scriptOneLine[2].Substring(count, 1);
                     textSrc.GetComponent<Text>().fontSize = int.Parse(scriptOneLine[5]);
                     textSrc.GetComponent<RectTransform>().sizeDelta =
-                        new Vector2(float.Parse(scriptOneLine[5]) * 1.5f, float.Parse(scriptOneLine[5]) * 1.5f);
+                        new Vector2(float.Parse(scriptOneLine[5], CultureInfo.InvariantCulture) * 1.5f, float.Parse(scriptOneLine[5], CultureInfo.InvariantCulture) * 1.5f);
 
                     //⇒ーなどの文字変換位置
                     string onlyChara = scriptOneLine[2].Substring(count, 1);
@@ -496,29 +497,29 @@ public class FixWindowScriptManeger : MonoBehaviour {
 
                     //色の変更
                     Color charaColor = new Color(
-                            float.Parse(scriptOneLine[6]),
-                            float.Parse(scriptOneLine[7]),
-                            float.Parse(scriptOneLine[8]),
-                            float.Parse(scriptOneLine[9])
+                            float.Parse(scriptOneLine[6], CultureInfo.InvariantCulture),
+                            float.Parse(scriptOneLine[7], CultureInfo.InvariantCulture),
+                            float.Parse(scriptOneLine[8], CultureInfo.InvariantCulture),
+                            float.Parse(scriptOneLine[9], CultureInfo.InvariantCulture)
                         );
 
                     fwtcp.charaColor = charaColor;
 
-                    fwtcp.fadeInTime = float.Parse(scriptOneLine[11]);
-                    fwtcp.fadeOutTime = float.Parse(scriptOneLine[16]);
-                    fwtcp.fadeInMagnifX = float.Parse(scriptOneLine[17]);
-                    fwtcp.fadeInMagnifY = float.Parse(scriptOneLine[18]);
-                    fwtcp.fadeOutMagnifX = float.Parse(scriptOneLine[19]);
-                    fwtcp.fadeOutMagnifY = float.Parse(scriptOneLine[20]);
+                    fwtcp.fadeInTime = float.Parse(scriptOneLine[11], CultureInfo.InvariantCulture);
+                    fwtcp.fadeOutTime = float.Parse(scriptOneLine[16], CultureInfo.InvariantCulture);
+                    fwtcp.fadeInMagnifX = float.Parse(scriptOneLine[17], CultureInfo.InvariantCulture);
+                    fwtcp.fadeInMagnifY = float.Parse(scriptOneLine[18], CultureInfo.InvariantCulture);
+                    fwtcp.fadeOutMagnifX = float.Parse(scriptOneLine[19], CultureInfo.InvariantCulture);
+                    fwtcp.fadeOutMagnifY = float.Parse(scriptOneLine[20], CultureInfo.InvariantCulture);
 
 
 
                     fwtcp.charaStartTime = Time.time;
 
                     if (scriptOneLine[13] == "SINGLE") {
-                        fwtcp.eraseTime = float.Parse(scriptOneLine[14]);
+                        fwtcp.eraseTime = float.Parse(scriptOneLine[14], CultureInfo.InvariantCulture);
                     } else {
-                        fwtcp.eraseTime = float.Parse(scriptOneLine[14]) + (scriptOneLine[2].Length - count1) * float.Parse(scriptOneLine[12]);
+                        fwtcp.eraseTime = float.Parse(scriptOneLine[14], CultureInfo.InvariantCulture) + (scriptOneLine[2].Length - count1) * float.Parse(scriptOneLine[12], CultureInfo.InvariantCulture);
                     }
 
                     count++;

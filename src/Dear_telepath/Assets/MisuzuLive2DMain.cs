@@ -3,6 +3,7 @@ using live2d;
 using live2d.framework;
 
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 
 [ExecuteInEditMode]
@@ -90,7 +91,7 @@ public class MisuzuLive2DMain : MonoBehaviour
         
 
         //メッシュの変換
-        float modelScale = float.Parse(commandBuff[2]);
+        float modelScale = float.Parse(commandBuff[2], CultureInfo.InvariantCulture);
         float scaleX = modelScale * currentscale.x;
         float scaleY = modelScale * currentscale.y;
         float scaleZ = modelScale * currentscale.z;
@@ -101,12 +102,12 @@ public class MisuzuLive2DMain : MonoBehaviour
         //位置情報の変更（ローカル）
         Vector3 position = transform.localPosition;
 
-        transform.localPosition = new Vector3(position.x + float.Parse(commandBuff[3]),
-                                              position.y + float.Parse(commandBuff[4]),
-                                              position.z + float.Parse(commandBuff[5]));
+        transform.localPosition = new Vector3(position.x + float.Parse(commandBuff[3], CultureInfo.InvariantCulture),
+                                              position.y + float.Parse(commandBuff[4], CultureInfo.InvariantCulture),
+                                              position.z + float.Parse(commandBuff[5], CultureInfo.InvariantCulture));
 
         //再生待ち時間のセット
-        motionWaitTime = float.Parse(commandBuff[6]);
+        motionWaitTime = float.Parse(commandBuff[6], CultureInfo.InvariantCulture);
 
         destroyFlag = false;
         if (commandBuff[8] == "true")

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.UI;
 
 public class ScrollWindow : MonoBehaviour
@@ -383,7 +384,7 @@ public class ScrollWindow : MonoBehaviour
 						//本来は0.0～の位置
 						
 						//0.1以下の位置指定文字列が入っていた場合が危ないので0.1は強制下駄を履く
-						float setBgPosition = float.Parse (subBuff3 [3]);
+						float setBgPosition = float.Parse (subBuff3 [3], CultureInfo.InvariantCulture);
 						float bgDispPosition = (scrollWinWidth - posX) - scrollWinWidth / 2;
 						if (setBgPosition > (bgDispPosition / setRect.width)) 
 						{
@@ -404,7 +405,7 @@ public class ScrollWindow : MonoBehaviour
 						backGround.GetComponent<BackImagePrefab> ().fontSize = fontSize;
 						backGround.GetComponent<BackImagePrefab> ().fontSpace = fontSpace;
 						
-						backGround.GetComponent<BackImagePrefab> ().transTime = float.Parse (subBuff3[2]);
+						backGround.GetComponent<BackImagePrefab> ().transTime = float.Parse (subBuff3[2], CultureInfo.InvariantCulture);
 						backGround.GetComponent<BackImagePrefab> ().changeBgPosition = setBgPosition;
 						
 					}
@@ -425,7 +426,7 @@ public class ScrollWindow : MonoBehaviour
 						//一行のText上の位置を算出する
 						//+入れた新規情報ボックスサイズが＋に加算されて幅が違ってしまう
 						
-						float setBgPosition = float.Parse (subBuff3 [3]);
+						float setBgPosition = float.Parse (subBuff3 [3], CultureInfo.InvariantCulture);
 						float bgDispPosition = (scrollWinWidth - posX) - scrollWinWidth / 2;
 						if (setBgPosition > (bgDispPosition / setRect.width)) 
 						{
@@ -446,7 +447,7 @@ public class ScrollWindow : MonoBehaviour
 						backGround.GetComponent<BackGroundMusicPrefab> ().fontSize = fontSize;
 						backGround.GetComponent<BackGroundMusicPrefab> ().fontSpace = fontSpace;
 						
-						backGround.GetComponent<BackGroundMusicPrefab> ().transTime = float.Parse (subBuff3[2]);
+						backGround.GetComponent<BackGroundMusicPrefab> ().transTime = float.Parse (subBuff3[2], CultureInfo.InvariantCulture);
 						backGround.GetComponent<BackGroundMusicPrefab> ().changeBgPosition = setBgPosition;
 								
 					}
@@ -467,7 +468,7 @@ public class ScrollWindow : MonoBehaviour
 						//一行のText上の位置を算出する
 						//+入れた新規情報ボックスサイズが＋に加算されて幅が違ってしまう
 						
-						float setBgPosition = float.Parse (subBuff3 [2]);
+						float setBgPosition = float.Parse (subBuff3 [2], CultureInfo.InvariantCulture);
 						float bgDispPosition = (scrollWinWidth - posX) - scrollWinWidth / 2;
 						if (setBgPosition > (bgDispPosition / setRect.width)) 
 						{
@@ -630,8 +631,8 @@ public class ScrollWindow : MonoBehaviour
 				switch (parameters [0]) 
 				{
 				case "fontcolor":
-					Color fColor = new Color (float.Parse (parameters [1]), 
-						float.Parse (parameters [2]), float.Parse (parameters [3]), float.Parse (parameters [4]));
+					Color fColor = new Color (float.Parse (parameters [1], CultureInfo.InvariantCulture), 
+						float.Parse (parameters [2], CultureInfo.InvariantCulture), float.Parse (parameters [3], CultureInfo.InvariantCulture), float.Parse (parameters [4], CultureInfo.InvariantCulture));
 					fontColor = fColor;
 					break;
 					
