@@ -68,5 +68,12 @@ public class EndingTests : GameTest
 		Assert.False(master.optionUnlockMisuzu.activeSelf);
 		Assert.False(master.optionUnlockTeru.activeSelf);
 		Assert.False(master.optionUnlockEnding.activeSelf);
+
+		// 並んだ三つの開錠の知らせは、前のものを書き終えたコマでも揃って一文字ずつ進む
+		for (int i = 0; i < 25; i++)
+		{
+			Player.Frame();
+			Assert.Equal(0, FixWindowText().Length % 3);
+		}
 	}
 }

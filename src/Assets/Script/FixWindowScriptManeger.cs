@@ -403,7 +403,7 @@ public class FixWindowScriptManeger : MonoBehaviour {
     public void PrintCommandRtn() {
         if (printQueArray.Count != 0) {
             int printQueArrayCount = 0;
-            for (int j = 0; j < printQueArray.Count; j++) {
+            for (int j = 0; j - printQueArrayCount < printQueArray.Count; j++) {
                 //構文解析
                 string[] scriptOneLine = printQueArray[j - printQueArrayCount].printCommand.Split(SeparateParameters);
                 float stTime = printQueArray[j - printQueArrayCount].printStartTime;
