@@ -66,7 +66,13 @@ public class OpeningTests : GameTest
 		Assert.True(GameObject.Find("MainTitleImage") != null);
 		Assert.True(FixWindowText().Length < 11);
 		Click("TouchCheckButton");
-		Wait(1f);
+		// 溶け込み時間0の文字も出たコマから色を持つ
+		for (int i = 0; i < 30; i++)
+		{
+			Player.Frame();
+			Assert.DoesNotContain(GameObject.Find("TextWindow").transform.Cast<Transform>(),
+				t => t.GetComponent<FixWindowTextCharacterPrefab>() != null && float.IsNaN(t.GetComponent<Text>().color.a));
+		}
 		Assert.Equal("好きから始まる物語・夏Dear Telepath", FixWindowText());
 		Assert.Equal(new[] { "はじめから", "つづきから", "オプション", "あそびかた" },
 			TitleButtons().Select(b => b.transform.Cast<Transform>().First().GetComponent<Text>().text));

@@ -59,7 +59,7 @@ public class FixWindowTextCharacterPrefab : MonoBehaviour {
 
         float time = (Time.time - sTime) / fadeWorkTime;
 
-        if (time > 1) {
+        if (time > 1 || fadeWorkTime == 0) {
             time = 1;
         }
 
