@@ -1008,13 +1008,13 @@ public class ScriptManegerScroll : MonoBehaviour
 		//背景画像のオンオフの設定
 		if(backImageOnOffFlag == true)
 		{
-			baseNum = 0;
+			baseNum = 1;
 		}
 		else
 		{
-			baseNum = 1;
+			baseNum = 0;
 		}
-		PlayerPrefs.GetInt("OptionBackImage",baseNum); 
+		PlayerPrefs.SetInt("OptionBackImage",baseNum); 
 
 	}
 	
