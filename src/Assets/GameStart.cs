@@ -801,7 +801,7 @@ public class GameMaster : MonoBehaviour
             time += Time.deltaTime;
             yield return 0;
         }
-        Destroy(black);
+        Destroy(raw.gameObject);
 
     }
     private RawImage SetFadeObject(){
