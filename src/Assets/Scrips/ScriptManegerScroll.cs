@@ -334,12 +334,12 @@ public class ScriptManegerScroll : MonoBehaviour
 
 		string showString2 = string.Empty;
 
-		int temp = 0;
+		long temp = 0;
 
 		for(int i = 0 ; i < nowSaveChoiceData.Count ; i++)
 		{
 			showString2 += nowSaveChoiceData[i];
-			temp |= nowSaveChoiceData[i];
+			temp |= (uint)nowSaveChoiceData[i];
 			
 			if(i/16 != 0 && i%16 ==0)
 			{
